@@ -31,8 +31,7 @@ namespace PETranslator
                 // yields whatever single char the decoder emits for an incomplete sequence.
                 byte ch = (byte)i;
                 char cwc;
-                fixed (byte* p = &ch)
-                    System.Text.Encoding.Default.GetChars(p, 1, &cwc, 1);
+                System.Text.Encoding.Default.GetChars(&ch, 1, &cwc, 1);
                 invalidXMLChars[index++] = cwc;
             }
             // 0x80-0xff
@@ -40,10 +39,7 @@ namespace PETranslator
             {
                 byte ch = (byte)i;
                 char cwc;
-                fixed (byte* p = &ch)
-                {
-                    System.Text.Encoding.Default.GetChars(p, 1, &cwc, 1);
-                }
+                System.Text.Encoding.Default.GetChars(&ch, 1, &cwc, 1);
                 invalidXMLChars[index++] = cwc;
             }
         }

@@ -506,8 +506,8 @@ namespace PETranslator
                 xmlReader.ReadStartElement("targetText", Common.DictionaryNamespace);
                 text = xmlReader.ReadContentAsString().Replace("\n", LineBreak);
                 xmlReader.ReadEndElement();
-                // The keys come from Dictionary.Add, so a repeated source text in the file may
-                // throw.
+                // Dictionary.Add maps a source text saved again under another translation to
+                // null, which marks it as ambiguous.
                 result.Add(orgText, text);
 
                 xmlReader.ReadEndElement();

@@ -357,9 +357,11 @@ namespace PETranslator
                     case TypeDirectoryTypes.Icon:
                         return new IconWrapper(data);
                     case TypeDirectoryTypes.Menu:
-                        return new MenuWrapper(data);
+                        return new MenuTemplateHeader(data);
                     case TypeDirectoryTypes.Dialog:
-                        return new DialogWrapper(data);
+                        if (data.Length >= 4 && data[0] == 1 && data[1] == 0 && data[2] == 0xFF && data[3] == 0xFF)
+                            return new DialogTemplateExt(data);
+                        return new DialogTemplate(data);
                     case TypeDirectoryTypes.String:
                         return new StringTableItemWrapper(data);
                     case TypeDirectoryTypes.Accelerator:
@@ -415,13 +417,18 @@ namespace PETranslator
 
         public L1TypeDirectoryEntry GetTypeDirectory(TypeDirectoryTypes type)
         {
-            return null;
+            return resources == null ? null : resources.GetL1TypedDir(type);
         }
 
         public int Read(byte[] buff, uint offset, uint start, uint length)
         {
             fileStream.Seek(offset, System.IO.SeekOrigin.Begin);
             return fileStream.Read(buff, (int)start, (int)length);
+        }
+
+        private static uint AlignUp(uint value, uint alignment)
+        {
+            return (value + alignment - 1) / alignment * alignment;
         }
 
         /// <summary>
@@ -743,14 +750,14 @@ namespace PETranslator
                     }
                 }
                 uint virtualSize = (uint)temp.Position;
-                int tail = (int)(0x1000u - (uint)temp.Position % 0x1000u) % BufSize;
+                int tail = (int)((fileAlignment - (uint)temp.Position % fileAlignment) % fileAlignment);
                 for (int k = 0; k < tail; k++)
                 {
                     temp.WriteByte(paddingxxpadding[k % paddingxxpadding.Length]);
                 }
                 uint rawSize = (uint)temp.Position;
 
-                uint newSizeOfImage = _resSection.virtualAddress + rawSize;
+                uint newSizeOfImage = AlignUp(_resSection.virtualAddress + virtualSize, sectionAlignment);
                 if (_resSection.sizeOfRawData < rawSize)
                 {
                     for (int i = 0; i < sections.Length; i++)
@@ -765,7 +772,7 @@ namespace PETranslator
                 {
                     if (sections[i] != _resSection)
                     {
-                        uint end = sections[i].virtualAddress + sections[i].pAddressVSize;
+                        uint end = AlignUp(sections[i].virtualAddress + sections[i].pAddressVSize, sectionAlignment);
                         if (end > newSizeOfImage)
                         {
                             newSizeOfImage = end;

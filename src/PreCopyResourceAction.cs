@@ -29,6 +29,22 @@ namespace PETranslator
             set { target = value; }
         }
 
+        /// <summary>
+        /// Adds the resource in the target language, its data wrapper a copy of the source's.
+        /// </summary>
+        public override void Apply()
+        {
+            LanguageDirectoryEntry src = L2.GetLanguage(SourceLang);
+            LanguageDirectoryEntry copy = new LanguageDirectoryEntry(target, L2);
+            copy.CodePage = src.CodePage;
+            copy.DataWrapper = (IResourceDataWrapper)src.DataWrapper.MakeCopy(copy);
+            copy.DataSize = copy.DataWrapper.GetData().Length;
+            int i = 0;
+            while (i < L2.Languages.Count && L2.Languages[i].LangId < target)
+                i++;
+            L2.Languages.Insert(i, copy);
+        }
+
         protected override string GetTypeName()
         {
             return "copy";

@@ -327,18 +327,11 @@ namespace PETranslator.ResWrapper
                 bw.Write((ushort)65535);
                 bw.Write(this.title.Id);
             }
-            ushort extraSize = (this.extData == null) ? (ushort)0 : (ushort)(this.extData.Length + 2);
+            ushort extraSize = (this.extData == null) ? (ushort)0 : (ushort)this.extData.Length;
             bw.Write(extraSize);
             if (extraSize > 0)
             {
-                if (this.extData != null)
-                {
-                    bw.Write(this.extData, 0, extraSize);
-                }
-                else
-                {
-                    throw new PEFormatException("对话框元素需要附加数据，但是未提供此数据，或者提供的数据的长度不一致。");
-                }
+                bw.Write(this.extData, 0, extraSize);
             }
         }
 

@@ -86,7 +86,7 @@ namespace PETranslator.ResWrapper
             BinaryWriter bw = new BinaryWriter(ms);
             for (int i = 0; i < 16; i++)
             {
-                string str = items[i];
+                string str = newItems[i];
                 if (string.IsNullOrEmpty(str))
                     bw.Write((ushort)0);
                 else

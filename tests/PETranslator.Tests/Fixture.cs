@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace PETranslator.Tests
+{
+    /// <summary>
+    /// The fixture PE files under Data (built from fixture.rc and fixture.c), and temporary copies of them.
+    /// </summary>
+    static class Fixture
+    {
+        public const string Exe = "fixture.exe";
+        public const string RelocExe = "fixture-reloc.exe";
+
+        public static string PathOf(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name);
+        }
+
+        public static string TempPath(string extension)
+        {
+            return Path.Combine(Path.GetTempPath(), "pet-" + Guid.NewGuid().ToString("N") + extension);
+        }
+
+        public static string Copy(string name)
+        {
+            string path = TempPath(Path.GetExtension(name));
+            File.Copy(PathOf(name), path);
+            return path;
+        }
+
+        public static LanguageDirectoryEntry Lang(PEFile pe, TypeDirectoryTypes type, uint id)
+        {
+            return pe.GetTypeDirectory(type).GetL2IdDir(id).Languages.Single();
+        }
+
+        public static T Wrapper<T>(PEFile pe, TypeDirectoryTypes type, uint id) where T : class
+        {
+            return (T)(object)Lang(pe, type, id).DataWrapper;
+        }
+    }
+}
