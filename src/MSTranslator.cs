@@ -24,7 +24,7 @@ namespace PETranslator
         {
             // The app id is sent as a query parameter. This request takes no other input and
             // returns the language codes as an XML ArrayOfstring.
-            string uri = "http://api.microsofttranslator.com/v2/Http.svc/GetLanguagesForTranslate?appId=" + appId;
+            string uri = Properties.Settings.Default.TranslatorAddress + "GetLanguagesForTranslate?appId=" + appId;
             HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(uri);
             WebResponse response = webRequest.GetResponse();
             Stream rStream = response.GetResponseStream();
@@ -109,7 +109,7 @@ namespace PETranslator
                 localeCode = currentUI.Parent.Name;
             }
 
-            string uri = "http://api.microsofttranslator.com/v2/Http.svc/GetLanguageNames?appId=" + appId + "&locale=" + localeCode;
+            string uri = Properties.Settings.Default.TranslatorAddress + "GetLanguageNames?appId=" + appId + "&locale=" + localeCode;
             HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(uri);
             webRequest.ContentType = "text/xml";
             webRequest.Method = "POST";
@@ -129,7 +129,7 @@ namespace PETranslator
         {
             // The text is escaped and sent in the query string. The whole request URI is limited
             // to 2048 characters, so long text is rejected before any request is sent.
-            string uri = "http://api.microsofttranslator.com/v2/Http.svc/Translate?appId=" + appId + "&text=" + Uri.EscapeDataString(src) + "&from=" + srcLang + "&to=" + destLang;
+            string uri = Properties.Settings.Default.TranslatorAddress + "Translate?appId=" + appId + "&text=" + Uri.EscapeDataString(src) + "&from=" + srcLang + "&to=" + destLang;
             if (uri.Length > 2048)
             {
                 throw new InvalidDataException("无法翻译，查询内容太长。");

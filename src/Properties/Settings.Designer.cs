@@ -15,5 +15,32 @@ namespace PETranslator.Properties
                 return defaultInstance;
             }
         }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://api.microsofttranslator.com/v2/Http.svc/")]
+        public string TranslatorAddress
+        {
+            get
+            {
+                return ((string)(this["TranslatorAddress"]));
+            }
+            set
+            {
+                this["TranslatorAddress"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public global::System.Collections.Specialized.StringCollection RecentProjects
+        {
+            get
+            {
+                return ((global::System.Collections.Specialized.StringCollection)(this["RecentProjects"]));
+            }
+            set
+            {
+                this["RecentProjects"] = value;
+            }
+        }
     }
 }
