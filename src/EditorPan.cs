@@ -63,7 +63,9 @@ namespace PETranslator
 			bindingSource1.DataSource = encs;
 			// The spec combo column takes its choices from the fixed list of named specifications;
 			// its ValueMember is "Spec", so the cell value is the specification itself.
-			namedEntrySpecificationBindingSource.DataSource = NamedEntrySpecification.Items;
+			// A copy in a List: Mono's grid paints no row when the combo column is bound to the
+			// read-only collection itself.
+			namedEntrySpecificationBindingSource.DataSource = new List<NamedEntrySpecification>(NamedEntrySpecification.Items);
 			// The toolbar stays disabled until entries are bound, because nearly every toolbar
 			// action reads DataSource or the current row.
 			toolStrip1.Enabled = (DataSource != null);
@@ -914,8 +916,31 @@ namespace PETranslator
 			}
 		}
 
+		/// <summary>
+		/// Splits the current entry in two at a length the user confirms; LengthDetectForm
+		/// proposes the first string's length, and the second part takes the rest of the bytes.
+		/// </summary>
 		private void SplitClick(object sender, EventArgs e)
-		{ }
+		{
+			Entry ent = dataGridView1.CurrentRow == null ? null : dataGridView1.CurrentRow.DataBoundItem as Entry;
+			if (ent == null || ent.Size < 2)
+				return;
+			LengthDetectForm dlg = new LengthDetectForm();
+			dlg.ByteProvider = byteProvider;
+			if (dlg.Show(this, ent, ent.Size - 1) == DialogResult.OK && dlg.Length < ent.Size)
+			{
+				Entry rest = new Entry(ent.prj);
+				rest.Offset = ent.Offset + dlg.Length;
+				rest.Size = ent.Size - dlg.Length;
+				rest.Spec = ent.Spec;
+				rest.SourceCodePage = ent.SourceCodePage;
+				rest.TargetCodePage = ent.TargetCodePage;
+				ent.Size = dlg.Length;
+				DataSource.Insert(DataSource.IndexOf(ent) + 1, rest);
+				entryBindingSource.ResetBindings(false);
+				OnDirtyStateChanged(e);
+			}
+		}
 
 		private void WriteExeClick(object sender, EventArgs e)
 		{

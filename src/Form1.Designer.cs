@@ -57,6 +57,8 @@ namespace PETranslator
             this.saveSchemaItem = this.AddMenuItem(this.resourceMenu, "保存对话框模式...", this.SaveSchemaClick);
             this.loadSchemaItem = this.AddMenuItem(this.resourceMenu, "加载对话框模式...", this.LoadSchemaClick);
             this.testDialogItem = this.AddMenuItem(this.resourceMenu, "测试对话框(&D)", this.TestDialogClick);
+            this.resourceMenu.DropDownItems.Add(new System.Windows.Forms.ToolStripSeparator());
+            this.analyseItem = this.AddMenuItem(this.resourceMenu, "分析区段(&A)", this.AnalyseClick);
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             // 
@@ -112,6 +114,7 @@ namespace PETranslator
         private System.Windows.Forms.ToolStripMenuItem saveSchemaItem;
         private System.Windows.Forms.ToolStripMenuItem loadSchemaItem;
         private System.Windows.Forms.ToolStripMenuItem testDialogItem;
+        private System.Windows.Forms.ToolStripMenuItem analyseItem;
         private System.Windows.Forms.SplitContainer splitContainer1;
         internal System.Windows.Forms.TreeView treeView1;
         private System.Windows.Forms.Panel viewPanel;

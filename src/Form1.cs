@@ -20,7 +20,10 @@ namespace PETranslator
         private string projectPath;
         private bool changed;
         private LanguageDirectoryEntry currentLang;
+        private PEFile.ImageSectionHeader currentSection;
         private WelcomeScreen welcome;
+        private EditorPan editor;
+        private Be.Windows.Forms.FileByteProvider bytes;
 
         public Form1()
         {
@@ -31,6 +34,13 @@ namespace PETranslator
                 RefreshWelcome();
                 welcome.SetCopyright();
             };
+            editor = new EditorPan();
+            editor.AddEntry += EditorAddEntry;
+            editor.ShowHex += EditorShowHex;
+            editor.WriteEntryToFile += delegate(object sender, EntryEventArgs e) { WriteEntriesToFile(new[] { e.Entry }, false); };
+            editor.MergeEntryToFile += delegate { WriteEntriesToFile(editor.DataSource, false); };
+            editor.ResetEntryToFile += delegate(object sender, EntryEventArgs e) { WriteEntriesToFile(new[] { e.Entry }, true); };
+            editor.DirtyStateChanged += delegate { SetChanged(true); };
             UpdateTitle();
             UpdateCommands();
         }
@@ -60,6 +70,11 @@ namespace PETranslator
         /// <summary>
         /// 当前显示在右侧的视图。
         /// </summary>
+        internal EditorPan Editor
+        {
+            get { return editor; }
+        }
+
         internal Control CurrentView
         {
             get { return viewPanel.Controls.Count > 0 ? viewPanel.Controls[0] : null; }
@@ -203,13 +218,19 @@ namespace PETranslator
             base.OnFormClosed(e);
             if (project != null)
                 project.Dispose();
+            if (bytes != null)
+                bytes.Dispose();
         }
 
         private void SetProject(PEProject prj, string path)
         {
             if (project != null)
                 project.Dispose();
+            if (bytes != null)
+                bytes.Dispose();
             project = prj;
+            bytes = new Be.Windows.Forms.FileByteProvider(prj.FileName);
+            editor.ByteProvider = bytes;
             projectPath = path;
             changed = false;
             welcome.Hide();
@@ -307,19 +328,35 @@ namespace PETranslator
         private void TreeAfterSelect(object sender, TreeViewEventArgs e)
         {
             currentLang = e.Node.Tag as LanguageDirectoryEntry;
+            currentSection = e.Node.Tag as PEFile.ImageSectionHeader;
             RefreshView();
         }
 
         private void RefreshView()
         {
-            ShowView(Current == null ? null : CreateView(Current));
+            if (currentSection != null)
+            {
+                List<Entry> entries;
+                project.Sections.TryGetValue(currentSection.SectionName, out entries);
+                editor.DataSource = entries;
+                ShowView(editor);
+            }
+            else
+            {
+                ShowView(Current == null ? null : CreateView(Current));
+            }
             UpdateCommands();
         }
 
         private void ShowView(Control view)
         {
             foreach (Control old in viewPanel.Controls.Cast<Control>().ToArray())
-                old.Dispose();
+            {
+                if (old == editor)
+                    viewPanel.Controls.Remove(old);
+                else
+                    old.Dispose();
+            }
             if (view != null)
             {
                 view.Dock = DockStyle.Fill;
@@ -469,7 +506,9 @@ namespace PETranslator
             copyItem.Enabled = w != null;
             saveDictionaryItem.Enabled = loadDictionaryItem.Enabled = testMenuItem.Enabled = w is IMenuTemplateHeader;
             saveSchemaItem.Enabled = loadSchemaItem.Enabled = testDialogItem.Enabled = w is IDialogTemplate;
+            analyseItem.Enabled = currentSection != null;
         }
+
 
         internal void ExportTo(string path)
         {
@@ -631,9 +670,70 @@ namespace PETranslator
 
         #endregion
 
+        #region 区段字符串
+
+        /// <summary>
+        /// 分析所选区段，在字符串编辑器中显示其条目。
+        /// </summary>
+        internal void AnalyseSection()
+        {
+            project.AnalyseSection(currentSection.SectionName);
+            SetChanged(true);
+            RefreshView();
+        }
+
+        internal static string HexDump(long offset, byte[] data)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            for (int i = 0; i < data.Length; i += 16)
+            {
+                sb.AppendFormat("{0:X8} ", offset + i);
+                for (int j = i; j < i + 16 && j < data.Length; j++)
+                    sb.AppendFormat(" {0:X2}", data[j]);
+                sb.AppendLine();
+            }
+            return sb.ToString();
+        }
+
+        private void EditorShowHex(object sender, EntryEventArgs e)
+        {
+            using (Form dlg = new Form { Text = "查看数据", ClientSize = new Size(480, 240), StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false })
+            {
+                dlg.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9), Text = HexDump(e.Entry.Offset, e.Entry.GetBytes()) });
+                dlg.ShowDialog(this);
+            }
+        }
+
+        private void EditorAddEntry(object sender, EntryEventArgs e)
+        {
+            using (AddRegionForm dlg = new AddRegionForm())
+            {
+                dlg.Offset = e.Offset;
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    Entry entry = new Entry(project);
+                    entry.Offset = dlg.Offset;
+                    entry.Size = dlg.EntrySize;
+                    e.Entry = entry;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 把条目的译文（restore为真时为原始字节）写入用户选择的PE文件。
+        /// </summary>
+        private void WriteEntriesToFile(IEnumerable<Entry> entries, bool restore)
+        {
+            string path = AskOpen(Common.FilterExeDll);
+            if (path != null)
+                Try("无法写入PE文件：", () => project.WriteEntries(path, entries, restore));
+        }
+
+        #endregion
+
         #region 界面事件
 
-        private void ShowError(string message)
+        internal virtual void ShowError(string message)
         {
             MessageBox.Show(this, message, "PETranslator", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
@@ -650,13 +750,13 @@ namespace PETranslator
             }
         }
 
-        private string AskOpen(string filter)
+        internal virtual string AskOpen(string filter)
         {
             using (OpenFileDialog dlg = new OpenFileDialog { Filter = filter })
                 return dlg.ShowDialog(this) == DialogResult.OK ? dlg.FileName : null;
         }
 
-        private string AskSave(string filter, string defaultExt)
+        internal virtual string AskSave(string filter, string defaultExt)
         {
             using (SaveFileDialog dlg = new SaveFileDialog { Filter = filter, DefaultExt = defaultExt })
                 return dlg.ShowDialog(this) == DialogResult.OK ? dlg.FileName : null;
@@ -753,6 +853,8 @@ namespace PETranslator
             if (path != null)
                 Try("无法加载对话框模式：", () => LoadDialogSchema(path));
         }
+
+        private void AnalyseClick(object sender, EventArgs e) { Try("无法分析区段：", AnalyseSection); }
 
         private void TestMenuClick(object sender, EventArgs e) { Try("无法测试菜单（需要Windows）：", TestMenu); }
 

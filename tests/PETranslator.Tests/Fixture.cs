@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 
+// The tests drive WinForms controls and a shared settings store: one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PETranslator.Tests
 {
     /// <summary>
@@ -27,6 +30,24 @@ namespace PETranslator.Tests
             string path = TempPath(Path.GetExtension(name));
             File.Copy(PathOf(name), path);
             return path;
+        }
+
+        /// <summary>
+        /// Answers the next modal dialog of type T once it shows (the UI thread's message loop runs the timer).
+        /// </summary>
+        public static void AnswerDialog<T>(Action<T> answer) where T : System.Windows.Forms.Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                T dialog = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog != null)
+                {
+                    timer.Dispose();
+                    answer(dialog);
+                }
+            };
+            timer.Start();
         }
 
         public static LanguageDirectoryEntry Lang(PEFile pe, TypeDirectoryTypes type, uint id)
