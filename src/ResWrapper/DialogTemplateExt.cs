@@ -557,8 +557,8 @@ namespace PETranslator.ResWrapper
             writer.WriteValue(this.newHeight);
             writer.WriteEndElement();
 
-            // The font element is written without a namespace, while LoadSchemaInner checks for
-            // one. Font data saved here is therefore not read back by LoadSchemaInner.
+            // The font element is written without its own namespace, so it takes the default one
+            // in scope, which is the namespace LoadSchemaInner checks for.
             if (this.newFont != null)
             {
                 writer.WriteStartElement("font");

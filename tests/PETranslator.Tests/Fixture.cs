@@ -12,6 +12,17 @@ namespace PETranslator.Tests
     /// </summary>
     static class Fixture
     {
+        /// <summary>The main window with its file prompt answered and its error messages kept.</summary>
+        public class PromptedForm : Form1
+        {
+            public string FileToPick;
+            public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+
+            internal override string AskOpen(string filter) { return FileToPick; }
+
+            internal override void ShowError(string message) { Errors.Add(message); }
+        }
+
         public const string Exe = "fixture.exe";
         public const string RelocExe = "fixture-reloc.exe";
 

@@ -82,5 +82,56 @@ namespace PETranslator.Tests
             foreach (string path in new[] { pep, bmp, output })
                 File.Delete(path);
         }
+
+        [Fact]
+        public void MenuDictionaryAndDialogSchemaCarryTranslationsToAnotherProject()
+        {
+            string ped = Fixture.TempPath(".ped"), pds = Fixture.TempPath(".pds");
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                form.NewProject(Fixture.PathOf(Fixture.Exe));
+                ((MenuTemplateHeader)Select(form, TypeDirectoryTypes.Menu, 100)).Menus[0].SubMenus[2].NewText = "退出(&X)";
+                form.SaveMenuDictionary(ped);
+                var dialog = (DialogTemplateExt)Select(form, TypeDirectoryTypes.Dialog, 201);
+                dialog.NewTitle = "选项";
+                dialog.NewFont.Typeface = "SimSun";
+                dialog.Items[0].NewTitle = "启用";
+                form.SaveDialogSchema(pds);
+            }
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                form.NewProject(Fixture.PathOf(Fixture.RelocExe));
+                var menu = (MenuTemplateHeader)Select(form, TypeDirectoryTypes.Menu, 100);
+                form.LoadMenuDictionary(ped);
+                Assert.Equal("退出(&X)", menu.Menus[0].SubMenus[2].NewText);
+                Assert.Equal("&New", menu.Menus[0].SubMenus[0].NewText);
+                var dialog = (DialogTemplateExt)Select(form, TypeDirectoryTypes.Dialog, 201);
+                form.LoadDialogSchema(pds);
+                Assert.Equal(new[] { "选项", "SimSun", "启用" }, new[] { dialog.NewTitle, dialog.NewFont.Typeface, dialog.Items[0].NewTitle });
+                Assert.True(dialog.Dirty && form.Changed);
+                Select(form, TypeDirectoryTypes.Dialog, 200);
+                Assert.Throws<InvalidDataException>(() => form.LoadDialogSchema(pds));
+            }
+            File.Delete(ped);
+            File.Delete(pds);
+        }
+
+        [Fact]
+        public void NonPEFileAndMissingRecentProjectAreReported()
+        {
+            string gone = Fixture.TempPath(".pep");
+            Form1.RecentProjects.Insert(0, gone);
+            using (var form = new Fixture.PromptedForm())
+            {
+                Assert.False(form.NewProject(Fixture.PathOf("fixture.rc")));
+                Assert.Null(form.Project);
+                new WelcomeAgent(form).OpenRecent(gone);
+                Assert.Equal(2, form.Errors.Count);
+                Assert.Contains(gone, form.Errors[1]);
+                Assert.DoesNotContain(gone, Form1.RecentProjects.Cast<string>());
+            }
+        }
     }
 }

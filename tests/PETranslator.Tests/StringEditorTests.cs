@@ -10,17 +10,6 @@ namespace PETranslator.Tests
 {
     public class StringEditorTests
     {
-        /// <summary>The main window with its file prompt answered and its error messages kept.</summary>
-        class PromptedForm : Form1
-        {
-            public string FileToPick;
-            public readonly List<string> Errors = new List<string>();
-
-            internal override string AskOpen(string filter) { return FileToPick; }
-
-            internal override void ShowError(string message) { Errors.Add(message); }
-        }
-
         static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
         {
             foreach (ToolStripItem item in items)
@@ -51,7 +40,7 @@ namespace PETranslator.Tests
         public void AnalysedSectionIsCleanedTranslatedAndWrittenIntoAPEFile()
         {
             string copy = Fixture.Copy(Fixture.Exe);
-            using (PromptedForm form = new PromptedForm())
+            using (var form = new Fixture.PromptedForm())
             {
                 form.Show();
                 Assert.True(form.NewProject(Fixture.PathOf(Fixture.Exe)));
