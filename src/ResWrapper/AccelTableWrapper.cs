@@ -1,23 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml;
 
 namespace PETranslator.ResWrapper
 {
     /// <summary>
     /// 加速键表：每项8字节（标志、键码、命令ID、填充），最后一项带End标志。
     /// </summary>
-    public class AccelTableWrapper : IResourceDataWrapper
+    public class AccelTableWrapper : ReadOnlyResourceWrapper
     {
-        private byte[] data;
         private List<AccelTableEntry> entries = new List<AccelTableEntry>();
-        private bool isCopy;
-        private bool isDirty;
 
         public AccelTableWrapper(byte[] data)
+            : base(data)
         {
-            this.data = data;
             BinaryReader br = new BinaryReader(new MemoryStream(data, false));
             while (br.BaseStream.Position + 8 <= data.Length)
             {
@@ -36,12 +32,7 @@ namespace PETranslator.ResWrapper
             get { return entries; }
         }
 
-        public byte[] SourceData
-        {
-            get { return data; }
-        }
-
-        public byte[] GetData()
+        public override byte[] GetData()
         {
             MemoryStream ms = new MemoryStream();
             BinaryWriter bw = new BinaryWriter(ms);
@@ -58,35 +49,9 @@ namespace PETranslator.ResWrapper
             return ms.ToArray();
         }
 
-        public bool CanSave
+        protected override ReadOnlyResourceWrapper Parse(byte[] data)
         {
-            get { return false; }
-        }
-
-        public void Save(XmlWriter writer)
-        {
-            throw new NotSupportedException();
-        }
-
-        public void Load(XmlReader reader)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool IsCopy
-        {
-            get { return isCopy; }
-        }
-
-        public object MakeCopy(LanguageDirectoryEntry lang)
-        {
-            return new AccelTableWrapper(data) { isCopy = true };
-        }
-
-        public bool Dirty
-        {
-            get { return isDirty; }
-            set { isDirty = value; }
+            return new AccelTableWrapper(data);
         }
     }
 }

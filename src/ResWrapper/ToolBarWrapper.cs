@@ -1,25 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml;
 
 namespace PETranslator.ResWrapper
 {
     /// <summary>
     /// 工具栏资源（类型241）：版本、按钮宽、高、按钮数，然后是各按钮的命令ID（0为分隔符）。
     /// </summary>
-    public class ToolBarWrapper : IResourceDataWrapper
+    public class ToolBarWrapper : ReadOnlyResourceWrapper
     {
-        private byte[] data;
         private ushort width;
         private ushort height;
         private List<ushort> items = new List<ushort>();
-        private bool isCopy;
-        private bool isDirty;
 
         public ToolBarWrapper(byte[] data)
+            : base(data)
         {
-            this.data = data;
             BinaryReader br = new BinaryReader(new MemoryStream(data, false));
             br.ReadUInt16();
             width = br.ReadUInt16();
@@ -44,45 +40,9 @@ namespace PETranslator.ResWrapper
             get { return items; }
         }
 
-        public byte[] SourceData
+        protected override ReadOnlyResourceWrapper Parse(byte[] data)
         {
-            get { return data; }
-        }
-
-        public byte[] GetData()
-        {
-            return data;
-        }
-
-        public bool CanSave
-        {
-            get { return false; }
-        }
-
-        public void Save(XmlWriter writer)
-        {
-            throw new NotSupportedException();
-        }
-
-        public void Load(XmlReader reader)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool IsCopy
-        {
-            get { return isCopy; }
-        }
-
-        public object MakeCopy(LanguageDirectoryEntry lang)
-        {
-            return new ToolBarWrapper(data) { isCopy = true };
-        }
-
-        public bool Dirty
-        {
-            get { return isDirty; }
-            set { isDirty = value; }
+            return new ToolBarWrapper(data);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml;
 using PETranslator.Resource;
 
 namespace PETranslator.ResWrapper
@@ -9,19 +8,16 @@ namespace PETranslator.ResWrapper
     /// <summary>
     /// 版本信息（VS_VERSIONINFO）的包装：固定信息、StringFileInfo、VarFileInfo以及其他子块。
     /// </summary>
-    public class VersionInfoWrapper : IResourceDataWrapper
+    public class VersionInfoWrapper : ReadOnlyResourceWrapper
     {
-        private byte[] data;
         private VsFixedFileInfo fixedFileInfo;
         private StringFileInfo stringFile;
         private VarFileInfo varFile;
         private List<OtherVersionInfo> others = new List<OtherVersionInfo>();
-        private bool isCopy;
-        private bool isDirty;
 
         public VersionInfoWrapper(byte[] data)
+            : base(data)
         {
-            this.data = data;
             BinaryReader br = new BinaryReader(new MemoryStream(data, false));
             ushort length = br.ReadUInt16();
             ushort valueLength = br.ReadUInt16();
@@ -83,45 +79,9 @@ namespace PETranslator.ResWrapper
             get { return others; }
         }
 
-        public byte[] SourceData
+        protected override ReadOnlyResourceWrapper Parse(byte[] data)
         {
-            get { return data; }
-        }
-
-        public byte[] GetData()
-        {
-            return data;
-        }
-
-        public bool CanSave
-        {
-            get { return false; }
-        }
-
-        public void Save(XmlWriter writer)
-        {
-            throw new NotSupportedException();
-        }
-
-        public void Load(XmlReader reader)
-        {
-            throw new NotSupportedException();
-        }
-
-        public bool IsCopy
-        {
-            get { return isCopy; }
-        }
-
-        public object MakeCopy(LanguageDirectoryEntry lang)
-        {
-            return new VersionInfoWrapper(data) { isCopy = true };
-        }
-
-        public bool Dirty
-        {
-            get { return isDirty; }
-            set { isDirty = value; }
+            return new VersionInfoWrapper(data);
         }
     }
 }
