@@ -622,6 +622,9 @@ namespace PETranslator
                             handlers.Add(handler);
                     }
                 }
+                // user32 is called first here, so that a system without it is reported before
+                // the empty test window opens.
+                Win32.GetWindow(Handle, Win32.GW_CHILD);
                 using (DialogTest test = new DialogTest())
                 {
                     test.Handlers = handlers;
