@@ -36,11 +36,19 @@ namespace PETranslator.ResWrapper
     }
 
     /// <summary>
-    /// 可翻译的标题文本。
+    /// 对话框及其控件的替换值（New…）：翻译后的标题和位置大小。
     /// </summary>
     public interface INewText
     {
         string NewTitle { get; set; }
+
+        short NewX { get; set; }
+
+        short NewY { get; set; }
+
+        short NewWidth { get; set; }
+
+        short NewHeight { get; set; }
     }
 
     public interface IMenuTemplateHeader
@@ -67,7 +75,7 @@ namespace PETranslator.ResWrapper
         List<IMenuItemTemplate> SubMenus { get; set; }
     }
 
-    public interface IDialogTemplate
+    public interface IDialogTemplate : INewText
     {
         DialogStyle Style { get; set; }
 
@@ -81,17 +89,7 @@ namespace PETranslator.ResWrapper
 
         short Height { get; set; }
 
-        short NewX { get; set; }
-
-        short NewY { get; set; }
-
-        short NewWidth { get; set; }
-
-        short NewHeight { get; set; }
-
         string Title { get; set; }
-
-        string NewTitle { get; set; }
 
         FontInfo Font { get; set; }
 
@@ -112,7 +110,7 @@ namespace PETranslator.ResWrapper
         IDialogTemplate Clone();
     }
 
-    public interface IDialogItemTemplate
+    public interface IDialogItemTemplate : INewText
     {
         DialogStyle Style { get; set; }
 
@@ -126,17 +124,7 @@ namespace PETranslator.ResWrapper
 
         short Height { get; set; }
 
-        short NewX { get; set; }
-
-        short NewY { get; set; }
-
-        short NewWidth { get; set; }
-
-        short NewHeight { get; set; }
-
         uint Id { get; set; }
-
-        string NewTitle { get; set; }
 
         WindowClass WindowClass { get; set; }
 
