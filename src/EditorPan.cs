@@ -658,6 +658,9 @@ namespace PETranslator
 					// act on the row under the mouse.
 					entryBindingSource.Position = rowIndex;
 				}
+				// The column's menu also serves as the grid's own: Mono's grid opens only that one,
+				// and Windows' grid prefers the column's, so the menu opens once either way.
+				dataGridView1.ContextMenuStrip = e.ColumnIndex >= 0 ? dataGridView1.Columns[e.ColumnIndex].ContextMenuStrip : null;
 			}
 		}
 

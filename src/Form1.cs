@@ -338,8 +338,8 @@ namespace PETranslator
             {
                 List<Entry> entries;
                 project.Sections.TryGetValue(currentSection.SectionName, out entries);
-                editor.DataSource = entries;
                 ShowView(editor);
+                editor.DataSource = entries;
             }
             else
             {

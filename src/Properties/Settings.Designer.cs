@@ -16,17 +16,13 @@ namespace PETranslator.Properties
             }
         }
 
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("http://api.microsofttranslator.com/v2/Http.svc/")]
         public string TranslatorAddress
         {
             get
             {
                 return ((string)(this["TranslatorAddress"]));
-            }
-            set
-            {
-                this["TranslatorAddress"] = value;
             }
         }
 

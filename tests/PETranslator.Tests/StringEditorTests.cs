@@ -66,14 +66,14 @@ namespace PETranslator.Tests
                 grid.CurrentCell = grid[6, other];
                 HttpListener stub = TranslatorStub.Program.Start(18124);
                 string address = Properties.Settings.Default.TranslatorAddress;
-                Properties.Settings.Default.TranslatorAddress = "http://127.0.0.1:18124/";
+                Properties.Settings.Default["TranslatorAddress"] = "http://127.0.0.1:18124/";
                 Fixture.AnswerDialog<TranslateForm>(dlg =>
                 {
                     dlg.Controls.OfType<Button>().Single(b => b.Text == "翻译(&T)").PerformClick();
                     dlg.DialogResult = DialogResult.OK;
                 });
                 ((ToolStripItem)typeof(EditorPan).GetField("toolGooleTrans", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor)).PerformClick();
-                Properties.Settings.Default.TranslatorAddress = address;
+                Properties.Settings.Default["TranslatorAddress"] = address;
                 stub.Close();
                 Assert.Equal("[zh-CHS] Goodbye and thanks", editor.DataSource[other].TargetText);
 

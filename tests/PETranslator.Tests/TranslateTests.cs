@@ -16,7 +16,7 @@ namespace PETranslator.Tests
             string old = Properties.Settings.Default.TranslatorAddress;
             try
             {
-                Properties.Settings.Default.TranslatorAddress = "http://127.0.0.1:" + Port + "/v2/Http.svc/";
+                Properties.Settings.Default["TranslatorAddress"] = "http://127.0.0.1:" + Port + "/v2/Http.svc/";
                 TranslateService service = new MSTranslator();
                 var codes = service.GetLanguagesCodes();
                 Assert.Contains("zh-CHS", codes);
@@ -33,7 +33,7 @@ namespace PETranslator.Tests
             }
             finally
             {
-                Properties.Settings.Default.TranslatorAddress = old;
+                Properties.Settings.Default["TranslatorAddress"] = old;
                 stub.Close();
             }
         }
@@ -44,7 +44,7 @@ namespace PETranslator.Tests
             string old = Properties.Settings.Default.TranslatorAddress;
             try
             {
-                Properties.Settings.Default.TranslatorAddress = "http://127.0.0.1:1/";
+                Properties.Settings.Default["TranslatorAddress"] = "http://127.0.0.1:1/";
                 using (TranslateForm form = new TranslateForm())
                 {
                     form.SourceText = "Exit";
@@ -57,7 +57,7 @@ namespace PETranslator.Tests
             }
             finally
             {
-                Properties.Settings.Default.TranslatorAddress = old;
+                Properties.Settings.Default["TranslatorAddress"] = old;
             }
         }
 
