@@ -70,6 +70,7 @@ namespace PETranslator
 			// action reads DataSource or the current row.
 			toolStrip1.Enabled = (DataSource != null);
 			dataGridView1.AllowUserToAddRows = false;
+			dataGridView1.MouseDown += dataGridView1_MouseDown;
 			chkHex.Checked = true;
 			// Both default code pages are added to the quick code-page menu up front so they can
 			// be picked without opening the combo box.
@@ -658,9 +659,23 @@ namespace PETranslator
 					// act on the row under the mouse.
 					entryBindingSource.Position = rowIndex;
 				}
-				// The column's menu also serves as the grid's own: Mono's grid opens only that one,
-				// and Windows' grid prefers the column's, so the menu opens once either way.
-				dataGridView1.ContextMenuStrip = e.ColumnIndex >= 0 ? dataGridView1.Columns[e.ColumnIndex].ContextMenuStrip : null;
+			}
+		}
+
+		/// <summary>
+		/// The menu of the column under the mouse (the row header's, left of the columns) also
+		/// serves as the grid's own: Mono's grid opens only that one, and Windows' grid prefers
+		/// the cell's. The clicked row becomes current, as CellMouseDown does for the cells.
+		/// </summary>
+		private void dataGridView1_MouseDown(object sender, MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Right)
+			{
+				DataGridView.HitTestInfo hit = dataGridView1.HitTest(e.X, e.Y);
+				if (hit.RowIndex >= 0)
+					entryBindingSource.Position = hit.RowIndex;
+				dataGridView1.ContextMenuStrip = hit.ColumnIndex >= 0 ? dataGridView1.Columns[hit.ColumnIndex].ContextMenuStrip
+					: hit.Type == DataGridViewHitTestType.RowHeader ? contextMenuStrip4 : null;
 			}
 		}
 
