@@ -267,9 +267,17 @@ namespace PETranslator.ResWrapper
 
         public string GetWindowClassName()
         {
-            if (this.winClass.IsPredefined)
+            return GetWindowClassName(this.winClass);
+        }
+
+        /// <summary>
+        /// A predefined class by its Chinese name, any other class by its own name.
+        /// </summary>
+        internal static string GetWindowClassName(WindowClass winClass)
+        {
+            if (winClass.IsPredefined)
             {
-                switch (this.winClass.WinClassId)
+                switch (winClass.WinClassId)
                 {
                 case PredefinedWindowClassType.Button:
                     return "按钮";
@@ -289,7 +297,7 @@ namespace PETranslator.ResWrapper
             }
             else
             {
-                return this.winClass.ClassName;
+                return winClass.ClassName;
             }
         }
 

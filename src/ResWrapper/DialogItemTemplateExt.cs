@@ -183,7 +183,7 @@ namespace PETranslator.ResWrapper
 
         public string GetWindowClassName()
         {
-            return this.winClass.ClassName;
+            return DialogItemTemplate.GetWindowClassName(this.winClass);
         }
 
         /// <summary>
