@@ -48,21 +48,18 @@ namespace PETranslator.ResWrapper
                     throw new FormatException("光标组数据格式错误");
                 }
                 int count = *(pNow++);
-                //每个目录项占14字节：4个字节字段、2个Int16、1个Int32、1个Int16。
+                //每个目录项占14字节：宽、高、位面、位数4个Int16，1个Int32，1个Int16。
                 if (count < 0 || 6L + (long)count * 14 > src.Length)
                 {
                     throw new FormatException("光标组数据格式错误");
                 }
-                byte* p = (byte*)pNow;
                 for (int i = 0; i < count; i++)
                 {
                     ICONDIRENTRY de = new ICONDIRENTRY();
 
-                    de.bWidth = *(p++);
-                    de.bHeight = *(p++);
-                    de.bColorCount = *(p++);
-                    de.bReserved = *(p++);
-                    pNow = (Int16*)p;
+                    de.bWidth = (byte)*(pNow++);
+                    // 资源中的高度是图像与掩码之和，为图像高度的两倍。
+                    de.bHeight = (byte)(*(pNow++) / 2);
                     de.wPlanes = *(pNow++);
                     de.wBitCount = *(pNow++);
                     int* _ptr = (int*)pNow;
@@ -70,7 +67,6 @@ namespace PETranslator.ResWrapper
                     pNow = (Int16*)_ptr;
                     // Only 2 bytes are read here, so dwImageOffset holds the 16-bit resource id.
                     de.dwImageOffset = *(pNow++);
-                    p = (byte*)pNow;
                     lst.Add(de);
                 }
             }
@@ -157,17 +153,17 @@ namespace PETranslator.ResWrapper
             for (int i = 0; i < lst.Count; i++)
             {
                 ICONDIRENTRY old = lst[i];
+                // The stored id picks the cursor resource, in this wrapper's language, that
+                // supplies the hotspot and the image bytes.
+                L2IdEntry l2 = cursgrps.GetL2IdDir((uint)old.dwImageOffset);
+                CursorWrapper res = l2.GetLanguage(lang.LangId).DataWrapper as CursorWrapper;
+                byte[] data = res.SourceData;
                 bw.Write(old.bWidth);
                 bw.Write(old.bHeight);
                 bw.Write(old.bColorCount);
                 bw.Write(old.bReserved);
-                bw.Write(old.wPlanes);
-                bw.Write(old.wBitCount);
-                // The stored id picks the cursor resource, in this wrapper's language, that
-                // supplies the image bytes.
-                L2IdEntry l2 = cursgrps.GetL2IdDir((uint)old.dwImageOffset);
-                CursorWrapper res = l2.GetLanguage(lang.LangId).DataWrapper as CursorWrapper;
-                byte[] data = res.SourceData;
+                // .cur文件的目录项在此处保存热点坐标，即光标资源的前4字节。
+                bw.Write(res.GetData(), 0, 4);
                 bw.Write(data.Length);
                 bw.Write(imgOffset);
                 imgOffset += data.Length;

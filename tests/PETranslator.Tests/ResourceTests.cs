@@ -139,12 +139,7 @@ namespace PETranslator.Tests
 
             MemoryStream cur = new MemoryStream();
             Fixture.Wrapper<CursorGroupWrapper>(pe, TypeDirectoryTypes.GroupCursor, 2).Save(cur);
-            byte[] file = cur.ToArray();
-            byte[] image = Fixture.Wrapper<CursorWrapper>(pe, TypeDirectoryTypes.Cursor, 1).SourceData;
-            Assert.Equal(new byte[] { 0, 0, 2, 0, 1, 0 }, file.Take(6));
-            Assert.Equal(image.Length, BitConverter.ToInt32(file, 14));
-            Assert.Equal(22, BitConverter.ToInt32(file, 18));
-            Assert.Equal(File.ReadAllBytes(Fixture.PathOf("pointer.cur")).Skip(22), file.Skip(22));
+            Assert.Equal(File.ReadAllBytes(Fixture.PathOf("pointer.cur")), cur.ToArray());
         }
 
         [Fact]
