@@ -575,8 +575,8 @@ namespace PETranslator
 						else
 							DataSource.Add(last);
 					}
-					entryBindingSource.ResetBindings(false);
 				}
+				entryBindingSource.ResetBindings(false);
 				OnDirtyStateChanged(EventArgs.Empty);
 			}
 		}
@@ -1674,6 +1674,7 @@ namespace PETranslator
 					if (fillCount > 0)
 					{
 						ent.TargetText += new string(' ', fillCount);
+						OnDirtyStateChanged(e);
 					}
 				}
 				catch { continue; }
@@ -1696,6 +1697,7 @@ namespace PETranslator
 						if (fillCount > 0)
 						{
 							ent.TargetText += new string(' ', fillCount);
+							OnDirtyStateChanged(e);
 						}
 					}
 					catch { continue; }

@@ -61,6 +61,11 @@ namespace PETranslator.Tests
                 Fixture.AnswerDialog<TextForm>(dlg => { dlg.EditText = "欢迎"; dlg.DialogResult = DialogResult.OK; });
                 ((ToolStripSplitButton)Command(editor, "编辑文本")).PerformButtonClick();
                 Assert.Equal("欢迎", editor.DataSource[row].TargetText);
+                bool changed = false;
+                editor.DirtyStateChanged += delegate { changed = true; };
+                grid.Rows[row].Selected = true;
+                Command(editor, "填充空格").PerformClick();
+                Assert.True(changed);
 
                 int other = Row(editor, "Goodbye and thanks");
                 grid.CurrentCell = grid[6, other];
@@ -83,13 +88,19 @@ namespace PETranslator.Tests
                 grid.CurrentCell = grid[6, row];
                 Command(editor, "写入PE文件(&W)...").PerformClick();
                 Assert.Single(form.Errors);
+
+                int gap = Enumerable.Range(1, editor.DataSource.Count - 1).First(i => editor.DataSource[i - 1].Offset + editor.DataSource[i - 1].Size < editor.DataSource[i].Offset);
+                Fixture.AnswerDialog<AddRegionForm>(dlg => { dlg.Offset = editor.DataSource[gap].Offset - 1; dlg.EntrySize = 1; dlg.DialogResult = DialogResult.OK; });
+                Command(editor, "添加").PerformClick();
+                Assert.Equal(editor.DataSource.Count, grid.RowCount);
+                Assert.Same(editor.DataSource[gap], grid.Rows[gap].DataBoundItem);
             }
             using (PEProject result = new PEProject(copy))
             {
                 Entry written = result.AnalyseSection(".rdata").First(e => { try { return e.SourceText == "Goodbye and thanks"; } catch { return false; } });
                 Entry before = result.Sections[".rdata"][result.Sections[".rdata"].IndexOf(written) - 1];
                 before.SourceCodePage = Entry.DefaultTargetCodePage;
-                Assert.Equal("欢迎", before.SourceText);
+                Assert.Equal("欢迎" + new string(' ', 16), before.SourceText);
             }
             File.Delete(copy);
         }
