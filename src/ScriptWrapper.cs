@@ -6,7 +6,7 @@ namespace PETranslator
     /// Exposed to COM so the embedded script can call these methods on this instance.
     /// </summary>
     [ComVisible(true)]
-    class ScriptWrapper
+    public class ScriptWrapper
     {
         private TranslateForm owner;
 
