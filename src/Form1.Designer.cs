@@ -15,9 +15,11 @@ namespace PETranslator
 
         #region Windows Form Designer generated code
 
-        private System.Windows.Forms.ToolStripMenuItem AddMenuItem(System.Windows.Forms.ToolStripMenuItem parent, string text, System.EventHandler click)
+        private System.Windows.Forms.ToolStripMenuItem AddMenuItem(System.Windows.Forms.ToolStripMenuItem parent, string text, System.EventHandler click, System.Windows.Forms.Keys shortcut = System.Windows.Forms.Keys.None)
         {
             System.Windows.Forms.ToolStripMenuItem item = new System.Windows.Forms.ToolStripMenuItem(text, null, click);
+            // Mono registers a shortcut only when it is set before the item is added to its menu.
+            item.ShortcutKeys = shortcut;
             parent.DropDownItems.Add(item);
             return item;
         }
@@ -35,10 +37,9 @@ namespace PETranslator
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.fileMenu, this.resourceMenu });
-            this.AddMenuItem(this.fileMenu, "新建(&N)...", this.NewClick).ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.N;
-            this.AddMenuItem(this.fileMenu, "打开(&O)...", this.OpenClick).ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O;
-            this.saveItem = this.AddMenuItem(this.fileMenu, "保存(&S)", this.SaveClick);
-            this.saveItem.ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S;
+            this.AddMenuItem(this.fileMenu, "新建(&N)...", this.NewClick, System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.N);
+            this.AddMenuItem(this.fileMenu, "打开(&O)...", this.OpenClick, System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O);
+            this.saveItem = this.AddMenuItem(this.fileMenu, "保存(&S)", this.SaveClick, System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S);
             this.saveAsItem = this.AddMenuItem(this.fileMenu, "另存为(&A)...", this.SaveAsClick);
             this.buildItem = this.AddMenuItem(this.fileMenu, "生成(&B)...", this.BuildClick);
             this.fileMenu.DropDownItems.Add(new System.Windows.Forms.ToolStripSeparator());

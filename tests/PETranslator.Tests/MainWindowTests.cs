@@ -125,7 +125,11 @@ namespace PETranslator.Tests
             Form1.RecentProjects.Insert(0, gone);
             using (var form = new Fixture.PromptedForm())
             {
-                Assert.False(form.NewProject(Fixture.PathOf("fixture.rc")));
+                form.Show();
+                form.FileToPick = Fixture.PathOf("fixture.rc");
+                Message key = Message.Create(form.Handle, 0x100, (System.IntPtr)Keys.N, System.IntPtr.Zero);
+                Assert.True((bool)typeof(Form).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(form, new object[] { key, Keys.Control | Keys.N }));
                 Assert.Null(form.Project);
                 new WelcomeAgent(form).OpenRecent(gone);
                 Assert.Equal(2, form.Errors.Count);
