@@ -54,40 +54,7 @@ namespace PETranslator.ResWrapper
             this.newWidth = (this.cx = br.ReadInt16());
             this.newHeight = (this.cy = br.ReadInt16());
             this.id = br.ReadUInt16();
-            ushort marker = br.ReadUInt16();
-            // 0xFFFF means a predefined class ordinal follows. Any other value is the first
-            // character of a class-name string, so the stream steps back 2 bytes before reading
-            // the string.
-            if (65535 == marker)
-            {
-                marker = br.ReadUInt16();
-                this.winClass = new WindowClass((PredefinedWindowClassType)marker);
-            }
-            else
-            {
-                br.BaseStream.Seek(-2L, SeekOrigin.Current);
-                string unicodeString = Common.GetUnicodeString(br);
-                this.winClass = new WindowClass(unicodeString);
-            }
-            marker = br.ReadUInt16();
-            // The title is either 0xFFFF plus a resource ordinal, a zero word meaning no title, or
-            // a terminated string. Only a string title seeds NewTitle.
-            if ((int)marker == 65535)
-            {
-                marker = br.ReadUInt16();
-                this.title = new WindowCaption(marker);
-            }
-            else if (marker == 0)
-            {
-                this.title = new WindowCaption(string.Empty);
-            }
-            else
-            {
-                br.BaseStream.Seek(-2L, SeekOrigin.Current);
-                string unicodeString = Common.GetUnicodeString(br);
-                this.title = new WindowCaption(unicodeString);
-                this.newTitle = unicodeString;
-            }
+            ReadClassAndTitle(br, out this.winClass, out this.title, out this.newTitle);
             this.extraCount = br.ReadUInt16();
             if (this.extraCount > 0)
             {
@@ -95,6 +62,73 @@ namespace PETranslator.ResWrapper
                 br.Read(this.extData, 0, (int)this.extraCount);
             }
             Common.AlignToDword(br.BaseStream);
+        }
+
+        /// <summary>
+        /// 读取控件的窗体类和标题；DLGITEMTEMPLATEEX中这两部分的格式与此相同。
+        /// </summary>
+        internal static void ReadClassAndTitle(BinaryReader br, out WindowClass winClass, out WindowCaption title, out string newTitle)
+        {
+            newTitle = null;
+            ushort marker = br.ReadUInt16();
+            // 0xFFFF means a predefined class ordinal follows. Any other value is the first
+            // character of a class-name string, so the stream steps back 2 bytes before reading
+            // the string.
+            if (65535 == marker)
+            {
+                marker = br.ReadUInt16();
+                winClass = new WindowClass((PredefinedWindowClassType)marker);
+            }
+            else
+            {
+                br.BaseStream.Seek(-2L, SeekOrigin.Current);
+                string unicodeString = Common.GetUnicodeString(br);
+                winClass = new WindowClass(unicodeString);
+            }
+            marker = br.ReadUInt16();
+            // The title is either 0xFFFF plus a resource ordinal, a zero word meaning no title, or
+            // a terminated string. Only a string title seeds NewTitle.
+            if ((int)marker == 65535)
+            {
+                marker = br.ReadUInt16();
+                title = new WindowCaption(marker);
+            }
+            else if (marker == 0)
+            {
+                title = new WindowCaption(string.Empty);
+            }
+            else
+            {
+                br.BaseStream.Seek(-2L, SeekOrigin.Current);
+                string unicodeString = Common.GetUnicodeString(br);
+                title = new WindowCaption(unicodeString);
+                newTitle = unicodeString;
+            }
+        }
+
+        /// <summary>
+        /// 按ReadClassAndTitle读取的格式写回窗体类和标题，文本标题使用替换值。
+        /// </summary>
+        internal static void WriteClassAndTitle(BinaryWriter bw, WindowClass winClass, WindowCaption title, string newTitle)
+        {
+            if (winClass.IsPredefined)
+            {
+                bw.Write((ushort)65535);
+                bw.Write((ushort)winClass.WinClassId);
+            }
+            else
+            {
+                Common.WriteUnicodeString(winClass.ClassName, bw);
+            }
+            if (!title.IsOrdinalId)
+            {
+                Common.WriteUnicodeString(newTitle ?? string.Empty, bw);
+            }
+            else
+            {
+                bw.Write((ushort)65535);
+                bw.Write(title.Id);
+            }
         }
 
         [DisplayName("附加数据"), Category("原始内容"), ReadOnly(true)]
@@ -317,24 +351,7 @@ namespace PETranslator.ResWrapper
             bw.Write(this.newHeight);
             // The ID is written as a 16-bit word, matching how it is read.
             bw.Write((ushort)this.id);
-            if (this.winClass.IsPredefined)
-            {
-                bw.Write((ushort)65535);
-                bw.Write((ushort)this.winClass.WinClassId);
-            }
-            else
-            {
-                Common.WriteUnicodeString(this.winClass.ClassName, bw);
-            }
-            if (!this.title.IsOrdinalId)
-            {
-                Common.WriteUnicodeString(this.newTitle ?? string.Empty, bw);
-            }
-            else
-            {
-                bw.Write((ushort)65535);
-                bw.Write(this.title.Id);
-            }
+            WriteClassAndTitle(bw, this.winClass, this.title, this.newTitle);
             ushort extraSize = (this.extData == null) ? (ushort)0 : (ushort)this.extData.Length;
             bw.Write(extraSize);
             if (extraSize > 0)

@@ -36,32 +36,7 @@ namespace PETranslator.ResWrapper
             this.newWidth = (this.cx = br.ReadInt16());
             this.newHeight = (this.cy = br.ReadInt16());
             this.id = br.ReadUInt32();
-            ushort marker = br.ReadUInt16();
-            if (marker == 0xFFFF)
-            {
-                this.winClass = new WindowClass((PredefinedWindowClassType)br.ReadUInt16());
-            }
-            else
-            {
-                br.BaseStream.Seek(-2L, SeekOrigin.Current);
-                this.winClass = new WindowClass(Common.GetUnicodeString(br));
-            }
-            marker = br.ReadUInt16();
-            if (marker == 0xFFFF)
-            {
-                this.title = new WindowCaption(br.ReadUInt16());
-            }
-            else if (marker == 0)
-            {
-                this.title = new WindowCaption(string.Empty);
-            }
-            else
-            {
-                br.BaseStream.Seek(-2L, SeekOrigin.Current);
-                string text = Common.GetUnicodeString(br);
-                this.title = new WindowCaption(text);
-                this.newTitle = text;
-            }
+            DialogItemTemplate.ReadClassAndTitle(br, out this.winClass, out this.title, out this.newTitle);
             ushort extraCount = br.ReadUInt16();
             if (extraCount > 0)
             {
@@ -200,24 +175,7 @@ namespace PETranslator.ResWrapper
             bw.Write(this.newWidth);
             bw.Write(this.newHeight);
             bw.Write(this.id);
-            if (this.winClass.IsPredefined)
-            {
-                bw.Write((ushort)0xFFFF);
-                bw.Write((ushort)this.winClass.WinClassId);
-            }
-            else
-            {
-                Common.WriteUnicodeString(this.winClass.ClassName, bw);
-            }
-            if (this.title.IsOrdinalId)
-            {
-                bw.Write((ushort)0xFFFF);
-                bw.Write(this.title.Id);
-            }
-            else
-            {
-                Common.WriteUnicodeString(this.newTitle ?? string.Empty, bw);
-            }
+            DialogItemTemplate.WriteClassAndTitle(bw, this.winClass, this.title, this.newTitle);
             ushort extraSize = (this.extData == null) ? (ushort)0 : (ushort)this.extData.Length;
             bw.Write(extraSize);
             if (extraSize > 0)
