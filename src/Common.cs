@@ -205,9 +205,8 @@ namespace PETranslator
             // One extra element stays zero and acts as the terminator; "ab" gives 3 elements, the
             // last 0.
             ushort[] tmp = new ushort[value.Length + 1];
-            // BlockCopy counts bytes, not chars, so passing value.Length copies only the first
-            // half of the characters into tmp.
-            Buffer.BlockCopy(value.ToCharArray(), 0, tmp, 0, value.Length);
+            // BlockCopy counts bytes, two for each character.
+            Buffer.BlockCopy(value.ToCharArray(), 0, tmp, 0, value.Length * 2);
             return tmp;
         }
 

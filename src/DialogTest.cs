@@ -80,9 +80,11 @@ namespace PETranslator
 				int errorCode = Marshal.GetLastWin32Error();
 				throw new System.ComponentModel.Win32Exception();
 			}
-			Rectangle rect = this.ClientRectangle;
-			// Converts the rectangle with the dialog's own font metrics, so the host is resized to
-			// match the dialog's layout.
+			// The template's cx and cy (at 14 in DLGTEMPLATE, at 22 in DLGTEMPLATEEX, whose
+			// signature word is 0xFFFF) are dialog units; converting them with the dialog's own
+			// font metrics resizes the host to the dialog's layout.
+			int cxOffset = Marshal.ReadInt16(pTemplate, 2) == -1 ? 22 : 14;
+			Rectangle rect = new Rectangle(0, 0, Marshal.ReadInt16(pTemplate, cxOffset), Marshal.ReadInt16(pTemplate, cxOffset + 2));
 			if (Win32.MapDialogRect(hWndChild, ref rect))
 				this.ClientSize = rect.Size;
 			//图片控件设置

@@ -219,8 +219,8 @@ namespace PETranslator
                         break;
                     case EntrySpecification.WordSizePrefix:
                         length = (int)this.prj.GetShort(this.offset);
-                        // The word prefix takes 2 bytes, but the cap is still size-1.
-                        length = ((length < this.size) ? length : (this.size - 1));
+                        // The word prefix takes 2 bytes, so the cap is size-2.
+                        length = ((length < this.size - 1) ? length : (this.size - 2));
                         this.sourceText = this.prj.GetText(this.offset + 2L, length, this.sourceCodePage);
                         break;
                     default:
@@ -341,6 +341,7 @@ namespace PETranslator
                 this.ignore = reader.ReadContentAsBoolean();
             }
             reader.MoveToElement();
+            int depth = reader.Depth;
             if (reader.ReadToDescendant("text"))
             {
                 string text = reader.ReadElementContentAsString();
@@ -351,6 +352,10 @@ namespace PETranslator
                     this.targetText = text.Replace("\n", Entry.LineBreak);
                 }
             }
+            // The reader leaves the entry's end tag (or its empty element) behind it.
+            while (reader.Depth > depth)
+                reader.Read();
+            reader.Read();
         }
 
         /// <summary>

@@ -374,9 +374,10 @@ namespace PETranslator
 				asncOP = null;
 				asncAnl = null;
 			}
-			// The list is bound again whether or not the run was cancelled. Entries already
-			// processed keep their new offsets.
+			// The list is bound again, and binding resumed, whether or not the run was cancelled.
+			// Entries already processed keep their new offsets.
 			entryBindingSource.DataSource = entries;
+			entryBindingSource.ResumeBinding();
 			entryBindingSource.ResetBindings(false);
 		}
 
@@ -532,9 +533,9 @@ namespace PETranslator
 			if (last != null)
 			{
 				int count = DataSource.Count;
-				int rmInsertIdx = -1;
+				int rmInsertIdx = count;
 				// The list is kept sorted by offset. Insertion goes before the first entry whose
-				// offset is at or after the new one.
+				// offset is at or after the new one, or at the end when there is none.
 				for (int i = 0; i < count; i++)
 				{
 					Entry entInsertIdx = DataSource[i];
@@ -544,10 +545,9 @@ namespace PETranslator
 						break;
 					}
 				}
-				// Overlap is checked against both neighbours only when the new entry falls between
-				// two existing ones. Example: the previous entry at 0x100 with size 0x10 ends at
-				// 0x110, so a new entry at 0x108 is rejected.
-				if (rmInsertIdx > 0)
+				// Overlap is checked against each neighbour that exists. Example: the previous
+				// entry at 0x100 with size 0x10 ends at 0x110, so a new entry at 0x108 is rejected.
+				if (rmInsertIdx < count)
 				{
 					Entry tmpEnt = DataSource[rmInsertIdx];
 					if (tmpEnt.Offset < last.Offset + last.Size)
@@ -555,27 +555,17 @@ namespace PETranslator
 						MessageBox.Show(this, "添加失败，添加的项目与后一项数据存在重叠。", "错误", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 						return;
 					}
-					tmpEnt = DataSource[rmInsertIdx - 1];
+				}
+				if (rmInsertIdx > 0)
+				{
+					Entry tmpEnt = DataSource[rmInsertIdx - 1];
 					if (tmpEnt.Offset + tmpEnt.Size > last.Offset)
 					{
 						MessageBox.Show(this, "添加失败，添加的项目与前一项数据存在重叠。", "错误", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 						return;
 					}
-					DataSource.Insert(rmInsertIdx, last);
 				}
-				else
-				{
-					if (DataSource.Count > 0)
-					{
-						// This branch covers index 0 and "no later entry". It prepends when the
-						// new offset is below the first entry, and appends otherwise. When the
-						// list is empty, nothing is added.
-						if (DataSource[0].Offset > last.Offset)
-							DataSource.Insert(0, last);
-						else
-							DataSource.Add(last);
-					}
-				}
+				DataSource.Insert(rmInsertIdx, last);
 				entryBindingSource.ResetBindings(false);
 				OnDirtyStateChanged(EventArgs.Empty);
 			}
@@ -1552,6 +1542,8 @@ namespace PETranslator
 		private void toolAlignDword_Click(object sender, EventArgs e)
 		{
 			DataGridViewRow row = dataGridView1.CurrentRow;
+			if (row == null)
+				return;
 			Entry ent = row.DataBoundItem as Entry;
 			long offset = ent.Offset;
 			int align = (int)offset % 4;
@@ -1573,6 +1565,8 @@ namespace PETranslator
 		private void toolShiftRight_Click(object sender, EventArgs e)
 		{
 			DataGridViewRow row = dataGridView1.CurrentRow;
+			if (row == null)
+				return;
 			Entry ent = row.DataBoundItem as Entry;
 			if (ent.Size > 1)
 			{
@@ -1586,6 +1580,8 @@ namespace PETranslator
 		private void toolShiftLeft_Click(object sender, EventArgs e)
 		{
 			DataGridViewRow row = dataGridView1.CurrentRow;
+			if (row == null)
+				return;
 			Entry ent = row.DataBoundItem as Entry;
 			if (ent.Offset > 0)
 			{
@@ -1598,7 +1594,7 @@ namespace PETranslator
 
 		private void toolViewData_Click(object sender, EventArgs e)
 		{
-			Entry ent = dataGridView1.CurrentRow.DataBoundItem as Entry;
+			Entry ent = dataGridView1.CurrentRow == null ? null : dataGridView1.CurrentRow.DataBoundItem as Entry;
 			if (ent != null)
 			{
 				EntryEventArgs ea = new EntryEventArgs(ent);
@@ -1608,7 +1604,8 @@ namespace PETranslator
 
 		private void toolDetectLength_Click(object sender, EventArgs e)
 		{
-			DetectLength(dataGridView1.CurrentRow);
+			if (dataGridView1.CurrentRow != null)
+				DetectLength(dataGridView1.CurrentRow);
 		}
 
 		private void entryBindingSource_ListChanged(object sender, ListChangedEventArgs e)
@@ -1666,14 +1663,16 @@ namespace PETranslator
 				try
 				{
 					// Pads the target with spaces to match the source's encoded byte count.
-					// Example: 10 source bytes and 7 target bytes add 3 spaces. Entries that fail
-					// to encode or have no target text are skipped.
+					// Example: 10 source bytes and 7 target bytes add 3 spaces (one space for
+					// every 2 bytes in UTF-16). Entries that fail to encode or have no target
+					// text are skipped.
 					int srcCnt = Encoding.GetEncoding(ent.SourceCodePage).GetByteCount(ent.SourceText);
 					int trgCnt = Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(ent.TargetText);
-					int fillCount = srcCnt - trgCnt;
+					int fillCount = (srcCnt - trgCnt) / Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(" ");
 					if (fillCount > 0)
 					{
 						ent.TargetText += new string(' ', fillCount);
+						dataGridView1.InvalidateRow(row.Index);
 						OnDirtyStateChanged(e);
 					}
 				}
@@ -1693,10 +1692,11 @@ namespace PETranslator
 					{
 						int srcCnt = Encoding.GetEncoding(ent.SourceCodePage).GetByteCount(ent.SourceText);
 						int trgCnt = Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(ent.TargetText);
-						int fillCount = srcCnt - trgCnt;
+						int fillCount = (srcCnt - trgCnt) / Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(" ");
 						if (fillCount > 0)
 						{
 							ent.TargetText += new string(' ', fillCount);
+							dataGridView1.InvalidateRow(entry.RowIndex);
 							OnDirtyStateChanged(e);
 						}
 					}

@@ -98,8 +98,11 @@ namespace PETranslator
             sizeOfUninitializedData = br.ReadUInt32();
             addressOfEntryPoint = br.ReadUInt32();
             baseOfCode = br.ReadUInt32();
-            baseOfData = br.ReadUInt32();
-            imageBase = br.ReadUInt32();
+            // PE32+ has no baseOfData, and its imageBase and the stack and heap sizes take 8 bytes.
+            bool pe32Plus = magic == IMAGE_NT_OPTIONAL_HDR64_MAGIC;
+            if (!pe32Plus)
+                baseOfData = br.ReadUInt32();
+            imageBase = pe32Plus ? br.ReadUInt64() : br.ReadUInt32();
             sectionAlignment = br.ReadUInt32();
             fileAlignment = br.ReadUInt32();
             majorOperatingSystemVersion = br.ReadUInt16();
@@ -114,10 +117,10 @@ namespace PETranslator
             checkSum = br.ReadUInt32();
             subsystem = br.ReadUInt16();
             dllCharacteristics = br.ReadUInt16();
-            sizeOfStackReserve = br.ReadUInt32();
-            sizeOfStackCommit = br.ReadUInt32();
-            sizeOfHeapReserve = br.ReadUInt32();
-            sizeOfHeapCommit = br.ReadUInt32();
+            sizeOfStackReserve = pe32Plus ? br.ReadUInt64() : br.ReadUInt32();
+            sizeOfStackCommit = pe32Plus ? br.ReadUInt64() : br.ReadUInt32();
+            sizeOfHeapReserve = pe32Plus ? br.ReadUInt64() : br.ReadUInt32();
+            sizeOfHeapCommit = pe32Plus ? br.ReadUInt64() : br.ReadUInt32();
             loaderFlags = br.ReadUInt32();
             numberOfRvaAndSizes = br.ReadUInt32();
             for (int i = 0; i < 16; i++)
@@ -391,8 +394,8 @@ namespace PETranslator
                 ImageSectionHeader target = null;
                 foreach (var section in sections)
                 {
-                    if (section.virtualAddress >= rva && section.virtualAddress +
-                        section.sizeOfRawData >= rva)
+                    if (section.virtualAddress <= rva && section.virtualAddress +
+                        section.sizeOfRawData > rva)
                     {
                         target = section;
                         break;
@@ -440,6 +443,9 @@ namespace PETranslator
             ResourceDirectory root = Resources;
             if (root == null)
                 return;
+            // 资源区段从开头起被整个重写，资源目录前面的区段数据会丢失
+            if (dd[IMAGE_DIRECTORY_ENTRY_RESOURCE].VirtualAddress != _resSection.virtualAddress)
+                throw new NotSupportedException("无法修改资源区段，资源目录不在区段开头时无法重写资源区段。");
 
             //目录、入口与数据入口的总长度，同时收集名称字符串（先L1名称，后L2名称）
             int dirSize = SIZEOF_IMAGE_RESOURCE_DIRECTORY + (root.IdEntrylist.Count + root.NamedEntrylist.Count) * SIZEOF_IMAGE_RESOURCE_DIRECTORY_ENTRY;
@@ -603,10 +609,10 @@ namespace PETranslator
                     for (int j = 0; j < l1.IdEntries.Count; j++)
                     {
                         L2IdEntry l2 = l1.IdEntries[j];
-                        bw.Write(l1.Characteristics);
-                        bw.Write(l1.TimeDateStamp);
-                        bw.Write(l1.MajorVersion);
-                        bw.Write(l1.MinorVersion);
+                        bw.Write(l2.Characteristics);
+                        bw.Write(l2.TimeDateStamp);
+                        bw.Write(l2.MajorVersion);
+                        bw.Write(l2.MinorVersion);
                         bw.Write((ushort)0);
                         bw.Write((ushort)l2.Languages.Count);
                         for (int k = 0; k < l2.Languages.Count; k++)
@@ -623,10 +629,10 @@ namespace PETranslator
                     for (int j = 0; j < l1.NamedEntries.Count; j++)
                     {
                         L2NamedEntry l2 = l1.NamedEntries[j];
-                        bw.Write(l1.Characteristics);
-                        bw.Write(l1.TimeDateStamp);
-                        bw.Write(l1.MajorVersion);
-                        bw.Write(l1.MinorVersion);
+                        bw.Write(l2.Characteristics);
+                        bw.Write(l2.TimeDateStamp);
+                        bw.Write(l2.MajorVersion);
+                        bw.Write(l2.MinorVersion);
                         bw.Write((ushort)0);
                         bw.Write((ushort)l2.Languages.Count);
                         for (int k = 0; k < l2.Languages.Count; k++)
@@ -639,10 +645,10 @@ namespace PETranslator
                     for (int j = 0; j < l1.IdEntries.Count; j++)
                     {
                         L2IdEntry l2 = l1.IdEntries[j];
-                        bw.Write(l1.Characteristics);
-                        bw.Write(l1.TimeDateStamp);
-                        bw.Write(l1.MajorVersion);
-                        bw.Write(l1.MinorVersion);
+                        bw.Write(l2.Characteristics);
+                        bw.Write(l2.TimeDateStamp);
+                        bw.Write(l2.MajorVersion);
+                        bw.Write(l2.MinorVersion);
                         bw.Write((ushort)0);
                         bw.Write((ushort)l2.Languages.Count);
                         for (int k = 0; k < l2.Languages.Count; k++)
@@ -812,7 +818,7 @@ namespace PETranslator
                 reader.ReadUInt32(); //sizeOfUninitializedData
                 reader.ReadUInt32(); //addressOfEntryPoint
                 reader.ReadUInt32(); //baseOfCode
-                reader.ReadUInt32(); //baseOfData
+                reader.ReadUInt32(); //baseOfData (PE32+: the low half of imageBase)
                 reader.ReadUInt32(); //imageBase
                 reader.ReadUInt32(); //sectionAlignment
                 reader.ReadUInt32(); //fileAlignment
@@ -832,6 +838,8 @@ namespace PETranslator
                 reader.ReadUInt32(); //sizeOfStackCommit
                 reader.ReadUInt32(); //sizeOfHeapReserve
                 reader.ReadUInt32(); //sizeOfHeapCommit
+                if (magic == IMAGE_NT_OPTIONAL_HDR64_MAGIC)
+                    fs.Seek(16, SeekOrigin.Current); //PE32+: the four sizes take 8 bytes each
                 reader.ReadUInt32(); //loaderFlags
                 reader.ReadUInt32(); //numberOfRvaAndSizes
                 for (int i = 0; i < 16; i++)

@@ -82,7 +82,7 @@ namespace PETranslator
 
             internal bool IsInSection(uint rva)
             {
-                return rva > virtualAddress && rva < virtualAddress + sizeOfRawData;
+                return rva >= virtualAddress && rva < virtualAddress + sizeOfRawData;
             }
         }
 
@@ -99,7 +99,9 @@ namespace PETranslator
                 for (int i = 0; i < sections.Length; i++)
                 {
                     ImageSectionHeader sec = sections[i];
-                    dic.Add(sec.SectionName, sec);
+                    // Sections are looked up by name: of several with one name, the first is kept.
+                    if (!dic.ContainsKey(sec.SectionName))
+                        dic.Add(sec.SectionName, sec);
                 }
             }
 

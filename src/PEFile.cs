@@ -45,6 +45,7 @@ namespace PETranslator
 
         const short IMAGE_DOS_SIGNATURE = 0x5A4D;     // MZ
         const int IMAGE_NT_SIGNATURE = 0x00004550;    // PE 
+        const ushort IMAGE_NT_OPTIONAL_HDR64_MAGIC = 0x20B;    // PE32+
 
         ushort machineType;
         ushort numberOfSections;
@@ -64,7 +65,7 @@ namespace PETranslator
         uint addressOfEntryPoint;
         uint baseOfCode;
         uint baseOfData;
-        uint imageBase;
+        ulong imageBase;
 
         uint sectionAlignment;
         uint fileAlignment;
@@ -81,10 +82,10 @@ namespace PETranslator
         ushort subsystem;
 
         ushort dllCharacteristics;
-        uint sizeOfStackReserve;
-        uint sizeOfStackCommit;
-        uint sizeOfHeapReserve;
-        uint sizeOfHeapCommit;
+        ulong sizeOfStackReserve;
+        ulong sizeOfStackCommit;
+        ulong sizeOfHeapReserve;
+        ulong sizeOfHeapCommit;
         uint loaderFlags;
         uint numberOfRvaAndSizes;
 

@@ -25,6 +25,7 @@ namespace PETranslator.Tests
 
         public const string Exe = "fixture.exe";
         public const string RelocExe = "fixture-reloc.exe";
+        public const string Exe64 = "fixture64.exe";
 
         public static string PathOf(string name)
         {
@@ -51,7 +52,7 @@ namespace PETranslator.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                T dialog = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T dialog = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal);
                 if (dialog != null)
                 {
                     timer.Dispose();

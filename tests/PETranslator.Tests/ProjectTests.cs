@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using PETranslator.ResWrapper;
 using Xunit;
 
@@ -46,11 +47,23 @@ namespace PETranslator.Tests
                 Assert.Equal("ab", text(0x23A8, 8, EntrySpecification.WordZeroFinal, 1200));
                 Assert.Equal("xyz", text(0x23B0, 8, EntrySpecification.ByteSizePrefix, 1252));
                 Assert.Equal("xyz", text(0x23B8, 5, EntrySpecification.WordSizePrefix, 1252));
-                Assert.Equal("xy", text(0x23B8, 3, EntrySpecification.WordSizePrefix, 1252));
+                Assert.Equal("x", text(0x23B8, 3, EntrySpecification.WordSizePrefix, 1252));
                 Assert.Equal(3, prj.GetAnsiStringLength(0x23A0));
                 Assert.Equal(4, prj.GetUnicodeStringLength(0x23A8));
             }
             File.Delete(copy);
+        }
+
+        [Fact]
+        public void EntriesAreReadFromXmlOneAfterAnother()
+        {
+            XmlReader reader = XmlReader.Create(new StringReader("<section><entry offset='16' size='4'><text>a</text></entry><entry offset='32' size='2'/></section>"));
+            reader.ReadToDescendant("entry");
+            Entry first = new Entry(null), second = new Entry(null);
+            first.ReadXml(reader);
+            second.ReadXml(reader);
+            Assert.Equal("a", first.TargetText);
+            Assert.Equal(new long[] { 32, 2 }, new long[] { second.Offset, second.Size });
         }
 
         [Fact]

@@ -94,6 +94,28 @@ namespace PETranslator.Tests
                 Command(editor, "添加").PerformClick();
                 Assert.Equal(editor.DataSource.Count, grid.RowCount);
                 Assert.Same(editor.DataSource[gap], grid.Rows[gap].DataBoundItem);
+                // An entry at the first entry's offset overlaps it and is refused.
+                int count = editor.DataSource.Count;
+                Fixture.AnswerDialog<AddRegionForm>(dlg =>
+                {
+                    dlg.Offset = editor.DataSource[0].Offset; dlg.EntrySize = 1; dlg.DialogResult = DialogResult.OK;
+                    Fixture.AnswerDialog<Form>(box => box.Close());
+                });
+                Command(editor, "添加").PerformClick();
+                Assert.Equal(count, editor.DataSource.Count);
+
+                // In UTF-16 each space fills two bytes: 18 source bytes less 4 leave 7 spaces.
+                other = Row(editor, "Goodbye and thanks");
+                editor.DataSource[other].TargetCodePage = 1200;
+                editor.DataSource[other].TargetText = "ab";
+                grid.ClearSelection();
+                grid.Rows[other].Selected = true;
+                Command(editor, "填充空格").PerformClick();
+                Assert.Equal("ab" + new string(' ', 7), editor.DataSource[other].TargetText);
+
+                editor.DataSource = new List<Entry>();
+                foreach (string command in new[] { "向右按DWORD对齐", "右移", "左移", "检测大小", "查看数据" })
+                    Command(editor, command).PerformClick();
             }
             using (PEProject result = new PEProject(copy))
             {
