@@ -67,6 +67,8 @@ namespace Office2007Renderer
             Region _new = _old.Clone();
             _new.Intersect(path);
             _g.Clip = _new;
+            // The Graphics keeps its own copy of the clip.
+            _new.Dispose();
         }
         public UseClipping(Graphics g, Region region)
         {
@@ -75,12 +77,13 @@ namespace Office2007Renderer
             Region _new = _old.Clone();
             _new.Intersect(region);
             _g.Clip = _new;
-
+            _new.Dispose();
         }
         #region IDisposable Members
         public void Dispose()
         {
             _g.Clip = _old;
+            _old.Dispose();
         }
         #endregion
     }

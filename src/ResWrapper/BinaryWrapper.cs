@@ -47,7 +47,8 @@ namespace PETranslator.ResWrapper
 
         public object MakeCopy(LanguageDirectoryEntry lang)
         {
-            return new BinaryWrapper(data);
+            // The copy carries the edited bytes, and is dirty when there are any, so they are kept.
+            return new BinaryWrapper(data) { isCopy = true, newData = newData, dirty = newData != null };
         }
 
         public bool CanSave
@@ -128,14 +129,12 @@ namespace PETranslator.ResWrapper
         }
 
         /// <summary>
-        /// Takes the whole stream as the new data. It needs a seekable stream, and a single Read
-        /// call may return fewer bytes than Length.
+        /// Takes the whole stream as the new data. It needs a seekable stream; the bytes are read
+        /// until Length is reached, since a single Read call may return fewer.
         /// </summary>
         public void Load(Stream stream)
         {
-            byte[] buff = new byte[stream.Length];
-            stream.Read(buff, 0, buff.Length);
-            this.newData = buff;
+            this.newData = new BinaryReader(stream).ReadBytes((int)stream.Length);
         }
 
         public void Reset()

@@ -88,9 +88,8 @@ namespace PETranslator.ResWrapper
                     data = data + '\0';
                 }
                 newData = enc.GetBytes(data);
-                // The text is cached as given, without the appended NUL, which matches what
-                // GetDisplay would return after stripping it.
-                strDisplay = value;
+                // The text is decoded again on the next read, without its final NUL.
+                strDisplay = null;
             }
         }
 

@@ -101,7 +101,7 @@ namespace PETranslator.ResWrapper
         /// </summary>
         public object MakeCopy(LanguageDirectoryEntry lang)
         {
-            return new DialogInitializationWrapper(data);
+            return new DialogInitializationWrapper(data) { isCopy = true };
         }
 
         public bool CanSave

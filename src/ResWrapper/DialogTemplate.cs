@@ -640,7 +640,12 @@ namespace PETranslator.ResWrapper
                         {
                         }
                         i++;
-                    } while (i <= this.items.Count && reader.Name == "item" && (reader.NodeType == XmlNodeType.Element));
+                    } while (i < this.items.Count && reader.Name == "item" && (reader.NodeType == XmlNodeType.Element));
+                    // Item elements beyond the dialog's items are passed over.
+                    while (reader.NodeType != XmlNodeType.EndElement)
+                    {
+                        reader.Skip();
+                    }
                 }
                 reader.Skip();
                 // 移动结点
@@ -681,13 +686,17 @@ namespace PETranslator.ResWrapper
         }
 
         /// <summary>
-        /// The items list is copied deeply and the window class is rebuilt. Other reference fields,
-        /// such as the fonts and the menu, are still shared with the original after the memberwise
-        /// clone.
+        /// The items list is copied deeply, and the replacement font and the window class are
+        /// rebuilt. Other reference fields, such as the original font and the menu, are still
+        /// shared with the original after the memberwise clone.
         /// </summary>
         public IDialogTemplate Clone()
         {
             DialogTemplate dupe = (DialogTemplate)this.MemberwiseClone();
+            if (this.newFont != null)
+            {
+                dupe.newFont = (FontInfo)this.newFont.Clone();
+            }
             dupe.items = new List<IDialogItemTemplate>(dupe.items.Count);
             for (int i = 0; i < items.Count; i++)
             {

@@ -765,7 +765,11 @@ namespace PETranslator.ResWrapper
                         while (reader.NodeType == XmlNodeType.Whitespace && reader.Read()) ;
 
                         i++;
-                    } while ((i <= this.items.Count) && (reader.Name == "item" && reader.NodeType == XmlNodeType.Element));
+                    } while ((i < this.items.Count) && (reader.Name == "item" && reader.NodeType == XmlNodeType.Element));
+
+                    // Item elements beyond the dialog's items are passed over.
+                    while (reader.NodeType != XmlNodeType.EndElement)
+                        reader.Skip();
                 }
 
                 reader.Skip();
@@ -837,9 +841,11 @@ namespace PETranslator.ResWrapper
         /// <returns>克隆。</returns>
         public IDialogTemplate Clone()
         {
-            // MemberwiseClone shares the reference fields. The items and the window class are
-            // rebuilt below, but font, newFont, menu and srcData stay shared with the source.
+            // MemberwiseClone shares the reference fields. The items, the replacement font and
+            // the window class are rebuilt below, but font, menu and srcData stay shared.
             DialogTemplateExt clonedDialog = (DialogTemplateExt)this.MemberwiseClone();
+            if (this.newFont != null)
+                clonedDialog.newFont = (FontInfo)this.newFont.Clone();
            
             clonedDialog.items = new List<IDialogItemTemplate>(clonedDialog.items.Count);
 

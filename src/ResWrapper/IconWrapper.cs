@@ -73,11 +73,11 @@ namespace PETranslator.ResWrapper
 		#endregion
 		/// <summary>
 		/// Writes a single-image .ico file: a 6-byte ICONDIR, one 16-byte ICONDIRENTRY, then the
-		/// raw resource bytes. Throws ObjectDisposedException once Dispose has cleared the bitmap.
+		/// raw resource bytes. Throws ObjectDisposedException once Dispose has cleared the icon.
 		/// </summary>
 		public void Save(System.IO.Stream stream)
 		{
-			if(bitmap!=null)
+			if(ico!=null)
 			{
 				System.IO.BinaryWriter writer=new System.IO.BinaryWriter(stream);
 				writer.Write((Int16)0);

@@ -56,7 +56,7 @@ namespace PETranslator.ResWrapper
             }
             else if (imageFormat.Guid == System.Drawing.Imaging.ImageFormat.Emf.Guid)
             {
-                return "增强型图元文件 (WMF)";
+                return "增强型图元文件 (EMF)";
             }
             else if (imageFormat.Guid == System.Drawing.Imaging.ImageFormat.Gif.Guid)
             {
@@ -258,8 +258,7 @@ namespace PETranslator.ResWrapper
         /// </summary>
         public void Load(Stream stream)
         {
-            byte[] buf = new byte[stream.Length];
-            stream.Read(buf, 0, (int)stream.Length); 
+            byte[] buf = new BinaryReader(stream).ReadBytes((int)stream.Length);
             MemoryStream tmpMs = new MemoryStream(buf, false);
             newImg = Image.FromStream(tmpMs);
             newData = buf;

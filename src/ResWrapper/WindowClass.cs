@@ -66,7 +66,7 @@ namespace PETranslator.ResWrapper
                         case PredefinedWindowClassType.Static:
                             return "[Static]";
                         case PredefinedWindowClassType.ListBox:
-                            return "[ListView]";
+                            return "[ListBox]";
                         case PredefinedWindowClassType.ScrollBar:
                             return "[ScrollBar]";
                         case PredefinedWindowClassType.ComboBox:

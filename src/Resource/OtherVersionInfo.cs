@@ -66,8 +66,9 @@ namespace PETranslator.Resource
 				leftBytes -= Common.AlignToDword(br.BaseStream);
 
 				// For text entries the value length counts UTF-16 characters, so it is doubled
-				// into bytes: 5 characters give 10 bytes. Binary entries count bytes directly.
-				int valLength = isBinary ? wLength2 : wLength2 << 1;
+				// into bytes: 5 characters give 10 bytes. Binary entries (type 0) count bytes
+				// directly.
+				int valLength = wType == 0 ? wLength2 : wLength2 << 1;
 				if (valLength > br.BaseStream.Length - br.BaseStream.Position)
 					throw new InvalidDataException("Version entry value exceeds the available data.");
 				byte[] lpVal = new byte[valLength];

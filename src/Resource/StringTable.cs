@@ -33,6 +33,8 @@ namespace PETranslator.Resource
                 ushort valueType;
                 block = br.BaseStream.Position;
                 blockSize = br.ReadUInt16();
+                if (blockSize < 6)
+                    throw new InvalidDataException("版本信息条目的长度无效。");
                 block += blockSize;
                 valueSize = br.ReadUInt16();
                 valueType = br.ReadUInt16();
@@ -48,8 +50,7 @@ namespace PETranslator.Resource
                 {
                     br.BaseStream.Position = block;
                 }
-                // leftBytes is reduced by the block size plus any padding; a blockSize of 0 would
-                // stop the stream from advancing.
+                // leftBytes is reduced by the block size plus any padding.
                 leftBytes -= Common.AlignToDword(br.BaseStream);
                 leftBytes -= blockSize;
             }

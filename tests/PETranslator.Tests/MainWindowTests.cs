@@ -108,6 +108,9 @@ namespace PETranslator.Tests
                 Assert.Equal("退出(&X)", menu.Menus[0].SubMenus[2].NewText);
                 Assert.Equal("&New", menu.Menus[0].SubMenus[0].NewText);
                 var dialog = (DialogTemplateExt)Select(form, TypeDirectoryTypes.Dialog, 201);
+                using (FileStream schema = File.OpenRead(pds))
+                    dialog.Clone().LoadSchema(schema);
+                Assert.Equal("Tahoma", dialog.NewFont.Typeface);
                 form.LoadDialogSchema(pds);
                 Assert.Equal(new[] { "选项", "SimSun", "启用" }, new[] { dialog.NewTitle, dialog.NewFont.Typeface, dialog.Items[0].NewTitle });
                 Assert.True(dialog.Dirty && form.Changed);

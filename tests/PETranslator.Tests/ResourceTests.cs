@@ -52,6 +52,7 @@ namespace PETranslator.Tests
             Assert.Equal("Version 1.0", dlg.Items[0].NewTitle);
             Assert.Equal(PredefinedWindowClassType.Static, dlg.Items[0].WindowClass.WinClassId);
             Assert.Equal("CUSTOM", dlg.Items[2].WindowClass.ClassName);
+            Assert.Equal("[ListBox]", new WindowClass(PredefinedWindowClassType.ListBox).ClassName);
             Assert.Equal(dlg.SourceData, dlg.GetData());
         }
 
@@ -125,7 +126,11 @@ namespace PETranslator.Tests
             Bitmap bmp = Fixture.Wrapper<BitmapWrapper>(pe, TypeDirectoryTypes.Bitmap, 300).Bitmap;
             Assert.Equal(new Size(8, 8), bmp.Size);
             Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), bmp.GetPixel(3, 3).ToArgb());
-            Assert.Equal(new Size(16, 16), Fixture.Wrapper<IconWrapper>(pe, TypeDirectoryTypes.Icon, 1).Icon.Size);
+            var icon = Fixture.Wrapper<IconWrapper>(pe, TypeDirectoryTypes.Icon, 1);
+            Assert.Equal(new Size(16, 16), icon.Icon.Size);
+            MemoryStream ico = new MemoryStream();
+            icon.Save(ico);
+            Assert.Equal(icon.GetData(), ico.ToArray().Skip(22));
             var png = (PngWrapper)pe.Resources.NamedEntrylist.Single(l1 => l1.Name == "PNG").NamedEntries.Single().Languages.Single().DataWrapper;
             Assert.Equal(new Size(4, 4), png.Image.Size);
         }
@@ -161,11 +166,48 @@ namespace PETranslator.Tests
             Assert.Equal(16, bar.Width);
             var raw = Fixture.Wrapper<BinaryWrapper>(pe, TypeDirectoryTypes.RCData, 400);
             Assert.Equal("raw data\0", Encoding.ASCII.GetString(raw.GetData()));
+
+            raw.Load(new MemoryStream(new byte[] { 1, 2, 3 }));
+            var l2 = pe.GetTypeDirectory(TypeDirectoryTypes.RCData).GetL2IdDir(400);
+            new PreCopyResourceAction(pe.GetTypeDirectory(TypeDirectoryTypes.RCData), l2, l2.Languages[0].LangId, 0x804).Apply();
+            IResourceDataWrapper copy = l2.GetLanguage(0x804).DataWrapper;
+            Assert.True(copy.IsCopy && copy.Dirty);
+            Assert.Equal(new byte[] { 1, 2, 3 }, copy.GetData());
+        }
+
+        [Fact]
+        public void UnicodeBytesHoldEveryCharacter()
+        {
+            Assert.Equal(new ushort[] { 'a', 'b', 'c', 'd', 0 }, Common.ToUnicodeBytes("abcd"));
+        }
+
+        [Fact]
+        public void RvasAreFoundInTheSectionThatHoldsThem()
+        {
+            PEFile.ImageSectionHeader rsrc = pe.Sections[".rsrc"];
+            Assert.Equal(rsrc.pointerToRawData, pe.GetFileOffset(rsrc.virtualAddress));
+
+            // .rsrc, the last section, made to start 0x10 bytes earlier in memory and in the file:
+            // the resource directory then lies inside it.
+            string copy = Fixture.Copy(Fixture.Exe);
+            byte[] file = File.ReadAllBytes(copy);
+            int header = BitConverter.ToInt32(file, 0x3C);
+            int section = header + 24 + BitConverter.ToUInt16(file, header + 20) + 40 * (BitConverter.ToUInt16(file, header + 6) - 1);
+            foreach (int field in new[] { 8, 12, 16, 20 })
+                BitConverter.GetBytes(BitConverter.ToUInt32(file, section + field) + (field % 8 == 0 ? 0x10u : 0xFFFFFFF0u)).CopyTo(file, section + field);
+            File.WriteAllBytes(copy, file);
+            using (PEFile moved = new PEFile(copy))
+            {
+                Assert.Equal("Hello", Fixture.Wrapper<StringTableItemWrapper>(moved, TypeDirectoryTypes.String, 1)[1, true]);
+                Assert.Throws<NotSupportedException>(() => moved.MergeResources(new MemoryStream()));
+            }
+            File.Delete(copy);
         }
 
         [Theory]
         [InlineData(Fixture.Exe)]
         [InlineData(Fixture.RelocExe)]
+        [InlineData(Fixture.Exe64)]
         public void TranslatedResourcesAreMergedIntoACopy(string name)
         {
             string copy = Fixture.Copy(name);
