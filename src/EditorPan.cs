@@ -1667,8 +1667,9 @@ namespace PETranslator
 					// every 2 bytes in UTF-16). Entries that fail to encode or have no target
 					// text are skipped.
 					int srcCnt = Encoding.GetEncoding(ent.SourceCodePage).GetByteCount(ent.SourceText);
-					int trgCnt = Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(ent.TargetText);
-					int fillCount = (srcCnt - trgCnt) / Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(" ");
+					Encoding target = Encoding.GetEncoding(ent.TargetCodePage);
+					int trgCnt = target.GetByteCount(ent.TargetText);
+					int fillCount = (srcCnt - trgCnt) / target.GetByteCount(" ");
 					if (fillCount > 0)
 					{
 						ent.TargetText += new string(' ', fillCount);
@@ -1691,8 +1692,9 @@ namespace PETranslator
 					try
 					{
 						int srcCnt = Encoding.GetEncoding(ent.SourceCodePage).GetByteCount(ent.SourceText);
-						int trgCnt = Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(ent.TargetText);
-						int fillCount = (srcCnt - trgCnt) / Encoding.GetEncoding(ent.TargetCodePage).GetByteCount(" ");
+						Encoding target = Encoding.GetEncoding(ent.TargetCodePage);
+						int trgCnt = target.GetByteCount(ent.TargetText);
+						int fillCount = (srcCnt - trgCnt) / target.GetByteCount(" ");
 						if (fillCount > 0)
 						{
 							ent.TargetText += new string(' ', fillCount);
