@@ -18,7 +18,7 @@ namespace PETranslator
     {
         private static ReadOnlyCollection<NamedEntrySpecification> items;
 
-        private EntrySpecification ents;
+        private EntrySpecification spec;
 
         private string name;
 
@@ -44,7 +44,7 @@ namespace PETranslator
         {
             get
             {
-                return this.ents;
+                return this.spec;
             }
         }
 
@@ -58,7 +58,7 @@ namespace PETranslator
 
         internal NamedEntrySpecification(EntrySpecification spec, string name)
         {
-            this.ents = spec;
+            this.spec = spec;
             this.name = name;
         }
     }

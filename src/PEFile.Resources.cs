@@ -184,20 +184,20 @@ namespace PETranslator
                     resDir.IdEntrylist.Add(entry);
                 }
 
-                int kkk = 1;
+                int offsetIndex = 1;
                 j = 0;
                 while (j < numberOfNameEntries)
                 {
-                    LoadL2Entries(resDir.NamedEntrylist[j], br, offBase, allL1[kkk]);
+                    LoadL2Entries(resDir.NamedEntrylist[j], br, offBase, allL1[offsetIndex]);
                     ++j;
-                    kkk += 2;
+                    offsetIndex += 2;
                 }
                 j = 0;
                 while (j < numberOfIdEntries)
                 {
-                    LoadL2Entries(resDir.IdEntrylist[j], br, offBase, allL1[kkk]);
+                    LoadL2Entries(resDir.IdEntrylist[j], br, offBase, allL1[offsetIndex]);
                     ++j;
-                    kkk += 2;
+                    offsetIndex += 2;
                 }
                 resources = resDir;
             }

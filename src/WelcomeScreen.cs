@@ -6,7 +6,7 @@ namespace PETranslator
 {
     public partial class WelcomeScreen : Form
     {
-        bool _IsLoaded = false;
+        bool isLoaded = false;
         public event WebBrowserDocumentCompletedEventHandler DocumentCompleted
         {
             add { this.webBrowser1.DocumentCompleted += value; }
@@ -29,12 +29,12 @@ namespace PETranslator
         /// </summary>
         void WelcomeScreen_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            _IsLoaded = true;
+            isLoaded = true;
         }
 
         public bool IsLoaded
         {
-            get { return _IsLoaded; }
+            get { return isLoaded; }
         }
         public WelcomeScreen(Form1 frm)
             : this()

@@ -145,17 +145,16 @@ namespace PETranslator.ResWrapper
             // The first image starts after the header and all directory entries. Each entry
             // advances by the image's byte length, so the offsets written in the first loop match
             // the order of the second loop.
-            int offset = this.lst.Count * Marshal.SizeOf(typeof(ICONDIRENTRY)) + 6;
-            int imgOffset = offset;
+            int imgOffset = this.lst.Count * Marshal.SizeOf(typeof(ICONDIRENTRY)) + 6;
 
-            L1TypeDirectoryEntry cursgrps = pe.Resources.GetL1TypedDir(TypeDirectoryTypes.Cursor);
+            L1TypeDirectoryEntry cursors = pe.Resources.GetL1TypedDir(TypeDirectoryTypes.Cursor);
 
             for (int i = 0; i < lst.Count; i++)
             {
                 ICONDIRENTRY old = lst[i];
                 // The stored id picks the cursor resource, in this wrapper's language, that
                 // supplies the hotspot and the image bytes.
-                L2IdEntry l2 = cursgrps.GetL2IdDir((uint)old.dwImageOffset);
+                L2IdEntry l2 = cursors.GetL2IdDir((uint)old.dwImageOffset);
                 CursorWrapper res = l2.GetLanguage(lang.LangId).DataWrapper as CursorWrapper;
                 byte[] data = res.SourceData;
                 bw.Write(old.bWidth);
@@ -173,7 +172,7 @@ namespace PETranslator.ResWrapper
             for (int i = 0; i < lst.Count; i++)
             {
                 ICONDIRENTRY dir = lst[i];
-                L2IdEntry l2 = cursgrps.GetL2IdDir((uint)dir.dwImageOffset);
+                L2IdEntry l2 = cursors.GetL2IdDir((uint)dir.dwImageOffset);
                 CursorWrapper res = l2.GetLanguage(lang.LangId).DataWrapper as CursorWrapper;
                 byte[] data = res.SourceData;
                 bw.Write(data,0,data.Length);

@@ -188,8 +188,8 @@ namespace PETranslator.ResWrapper
                 }
                 // Fails if the decoded Base64 is shorter than dataSize. Extra bytes beyond
                 // dataSize are not read.
-                int readen = reader.ReadContentAsBase64(newData, 0, newData.Length);
-                if (readen != dataSize)
+                int read = reader.ReadContentAsBase64(newData, 0, newData.Length);
+                if (read != dataSize)
                 {
                     throw new FormatException("格式错误，读取数据长度与预期的不一致。");
                 }

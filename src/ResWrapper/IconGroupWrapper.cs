@@ -68,7 +68,6 @@ namespace PETranslator.ResWrapper
                 {
                     throw new FormatException("图标组数据格式错误");
                 }
-                int ss = Marshal.SizeOf(typeof(ICONDIRENTRY));
                 byte* pb = (byte*)pi;
                 for (int i = 0; i < count; i++)
                 {
@@ -138,8 +137,7 @@ namespace PETranslator.ResWrapper
             bw.Write((Int16)1);
             bw.Write((Int16)List.Count);
             // Image data starts right after the header and the full directory.
-            int s = lst.Count * Marshal.SizeOf(typeof(ICONDIRENTRY)) + 6;
-            int ss = s;
+            int imageOffset = lst.Count * Marshal.SizeOf(typeof(ICONDIRENTRY)) + 6;
             L1TypeDirectoryEntry l1 = pe.Resources
                 .GetL1TypedDir(TypeDirectoryTypes.Icon);
             for (int i = 0; i < lst.Count; i++)
@@ -160,8 +158,8 @@ namespace PETranslator.ResWrapper
                 // Each image's file offset is the previous offset plus the previous image length.
                 // The offsets only stay correct while the second loop writes the images in this
                 // same order.
-                bw.Write(ss);
-                ss += data.Length;
+                bw.Write(imageOffset);
+                imageOffset += data.Length;
             }
             // The icon lookup is repeated here so the bytes match the lengths and offsets written
             // above.

@@ -53,7 +53,7 @@ namespace PETranslator.ResWrapper
 			Dispose(false);
 		}
 
-		private void Dispose(bool dispossing)
+		private void Dispose(bool disposing)
 		{
 			// The same cleanup runs from the finalizer, so both fields are nulled to make a second
 			// call do nothing.
@@ -83,10 +83,9 @@ namespace PETranslator.ResWrapper
 				writer.Write((Int16)0);
 				writer.Write((Int16)1);
 				Int16 palCount=1;
-				writer.Write((Int16)palCount);
+				writer.Write(palCount);
 				int sz=Marshal.SizeOf(typeof(ICONDIRENTRY));
 				ICONDIRENTRY ide=new ICONDIRENTRY();
-				Icon ico=this.Icon;
 				// The .ico format stores each size in one byte, so a 256-pixel icon wraps to 0
 				// here.
 				ide.bWidth=(byte)ico.Width;

@@ -12,7 +12,7 @@ namespace PETranslator.ResWrapper
     public class MenuItemTemplate : IMenuItemTemplate
     {
         internal MenuItemOption mtOption;
-        ushort mtID;
+        ushort id;
         MenuItemOption option;
         string text;
         string newText;
@@ -22,11 +22,11 @@ namespace PETranslator.ResWrapper
         {
             get
             {
-                return this.mtID;
+                return this.id;
             }
             set
             {
-                this.mtID = value;
+                this.id = value;
             }
         }
         [ReadOnly(true)]

@@ -25,9 +25,9 @@ namespace PETranslator.Resource
             wPlanes = *pdata++;
             wBitCount = *pdata++;
             // The size is read at offset 8, and the ID at offset 12.
-            uint* pdata2 = (uint*)pdata;
-            dwBytesInImage = *pdata2++;
-            pdata = (ushort *)pdata2;
+            uint* pdword = (uint*)pdata;
+            dwBytesInImage = *pdword++;
+            pdata = (ushort *)pdword;
             wID = *pdata;
         }
 

@@ -54,10 +54,10 @@ namespace PETranslator.Resource
 			{
 				// Each child entry starts with a 6-byte header (total length, value length, type),
 				// so a total length under 6 cannot hold even the header.
-				ushort wLength1 = br.ReadUInt16();
-				ushort wLength2 = br.ReadUInt16();
+				ushort wLength = br.ReadUInt16();
+				ushort wValueLength = br.ReadUInt16();
 				ushort wType = br.ReadUInt16();
-				if (wLength1 < 6)
+				if (wLength < 6)
 					throw new InvalidDataException("Invalid version entry length.");
 
 				string szKey = Common.GetUnicodeString(br);
@@ -68,13 +68,13 @@ namespace PETranslator.Resource
 				// For text entries the value length counts UTF-16 characters, so it is doubled
 				// into bytes: 5 characters give 10 bytes. Binary entries (type 0) count bytes
 				// directly.
-				int valLength = wType == 0 ? wLength2 : wLength2 << 1;
+				int valLength = wType == 0 ? wValueLength : wValueLength << 1;
 				if (valLength > br.BaseStream.Length - br.BaseStream.Position)
 					throw new InvalidDataException("Version entry value exceeds the available data.");
 				byte[] lpVal = new byte[valLength];
 				br.Read(lpVal, 0, lpVal.Length);
 
-				leftBytes -= wLength1;
+				leftBytes -= wLength;
 				// Moves to the next entry's DWORD boundary.
 				Common.AlignToDword(br.BaseStream);
 
