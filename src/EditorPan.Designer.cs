@@ -18,12 +18,12 @@ namespace PETranslator
 		private System.Windows.Forms.ContextMenuStrip contextMenuStrip3;
 		private System.Windows.Forms.ToolStripMenuItem editTextToolStripMenuItem;
 		private System.Windows.Forms.ToolTip toolTip1;
-		private System.Windows.Forms.ToolStripMenuItem toolGooleTrans;
+		private System.Windows.Forms.ToolStripMenuItem toolTranslate;
 		private System.Windows.Forms.ToolStripMenuItem AlignRightToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem 查看数据DToolStripMenuItem;
 		private System.Windows.Forms.ContextMenuStrip contextMenuStrip4;
 		private System.Windows.Forms.ToolStripMenuItem 删除DToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem toolSplite;
+		private System.Windows.Forms.ToolStripMenuItem toolSplit;
 		private System.Windows.Forms.ToolStripMenuItem toolWriteEntry;
 		private System.Windows.Forms.ToolStripMenuItem 以上全选UToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem 以下全选BToolStripMenuItem;
@@ -130,7 +130,7 @@ namespace PETranslator
 			this.viewHexToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.viewSourceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolMergeUnicode2 = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolGooleTrans = new System.Windows.Forms.ToolStripMenuItem();
+			this.toolTranslate = new System.Windows.Forms.ToolStripMenuItem();
 			this.TargetText = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.contextMenuStrip3 = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.editTextToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -146,7 +146,7 @@ namespace PETranslator
 			this.以上全选UToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.以下全选BToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.删除DToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolSplite = new System.Windows.Forms.ToolStripMenuItem();
+			this.toolSplit = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolWriteEntry = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolMergeTo = new System.Windows.Forms.ToolStripMenuItem();
 			this.resetToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -303,7 +303,7 @@ namespace PETranslator
             this.shiftLeftToolStripMenuItem});
 			this.contextMenuStrip2.Name = "contextMenuStrip2";
 			this.contextMenuStrip2.Size = new System.Drawing.Size(179, 92);
-			this.contextMenuStrip2.Opening += new System.ComponentModel.CancelEventHandler(this.EntryMenuOpening2);
+			this.contextMenuStrip2.Opening += new System.ComponentModel.CancelEventHandler(this.ShiftMenuOpening);
             // 
             // 查看数据DToolStripMenuItem
             // 
@@ -392,7 +392,7 @@ namespace PETranslator
             this.viewHexToolStripMenuItem,
             this.viewSourceToolStripMenuItem,
             this.toolMergeUnicode2,
-            this.toolGooleTrans});
+            this.toolTranslate});
 			this.contextMenuStrip1.Name = "contextMenuStrip1";
 			this.contextMenuStrip1.Size = new System.Drawing.Size(191, 114);
 			this.contextMenuStrip1.Opening += new System.ComponentModel.CancelEventHandler(this.EntryMenuOpening);
@@ -421,12 +421,12 @@ namespace PETranslator
 			this.toolMergeUnicode2.Text = "以下合并为&Unicode...";
 			this.toolMergeUnicode2.Click += new System.EventHandler(this.toolMergeUnicode_Click);
 			// 
-			// toolGooleTrans
+			// toolTranslate
 			// 
-			this.toolGooleTrans.Name = "toolGooleTrans";
-			this.toolGooleTrans.Size = new System.Drawing.Size(190, 22);
-			this.toolGooleTrans.Text = "翻译(&T)...";
-			this.toolGooleTrans.Click += new System.EventHandler(this.TranslateItClick);
+			this.toolTranslate.Name = "toolTranslate";
+			this.toolTranslate.Size = new System.Drawing.Size(190, 22);
+			this.toolTranslate.Text = "翻译(&T)...";
+			this.toolTranslate.Click += new System.EventHandler(this.TranslateItClick);
 			// 
 			// TargetText
 			// 
@@ -516,7 +516,7 @@ namespace PETranslator
             this.以上全选UToolStripMenuItem,
             this.以下全选BToolStripMenuItem,
             this.删除DToolStripMenuItem,
-            this.toolSplite,
+            this.toolSplit,
             this.toolWriteEntry,
             this.toolMergeTo,
             this.resetToolStripMenuItem});
@@ -553,12 +553,12 @@ namespace PETranslator
 			this.删除DToolStripMenuItem.Text = "删除(&D)";
 			this.删除DToolStripMenuItem.Click += new System.EventHandler(this.DeleteClick);
 			// 
-			// toolSplite
+			// toolSplit
 			// 
-			this.toolSplite.Name = "toolSplite";
-			this.toolSplite.Size = new System.Drawing.Size(190, 22);
-			this.toolSplite.Text = "分割(&S)...";
-			this.toolSplite.Click += new System.EventHandler(this.SplitClick);
+			this.toolSplit.Name = "toolSplit";
+			this.toolSplit.Size = new System.Drawing.Size(190, 22);
+			this.toolSplit.Text = "分割(&S)...";
+			this.toolSplit.Click += new System.EventHandler(this.SplitClick);
 			// 
 			// toolWriteEntry
 			// 

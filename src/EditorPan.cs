@@ -164,11 +164,11 @@ namespace PETranslator
 			// happen to be selected at the same time.
 			if (mouseHitColumn < 2)
 			{
-				foreach (DataGridViewCell entry in dataGridView1.SelectedCells)
+				foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
 				{
-					if (entry.ColumnIndex < 2)
+					if (cell.ColumnIndex < 2)
 					{
-						entry.Value = newEncoding.CodePage;
+						cell.Value = newEncoding.CodePage;
 						changed = true;
 					}
 				}
@@ -200,15 +200,15 @@ namespace PETranslator
 			entryBindingSource.DataSource = null;
 			entryBindingSource.SuspendBinding();
 			bool cancel = false;
-			asncAnl = null;
+			autoRemoveWorker = null;
 			using (ProgressForm pf = new ProgressForm())
 			{
-				pgUI = pf;
+				progressForm = pf;
 				pf.Cancel += delegate { cancel = true; };
 				// This delegate runs on a thread-pool thread through BeginInvoke. Progress and
-				// closing the dialog are marshalled back through asncOP.Post, which is created on
-				// the UI thread before the worker starts.
-				asncAnl = delegate(object o)
+				// closing the dialog are marshalled back through asyncOperation.Post, which is created
+				// on the UI thread before the worker starts.
+				autoRemoveWorker = delegate(object o)
 				{
 					int total = entries.Count;
 					int current = 0;
@@ -232,7 +232,7 @@ namespace PETranslator
 						//先检查用ANSI解码
 						try
 						{
-							string text = entry.SourceText.ToString();
+							string text = entry.SourceText;
 							// Decoded text of four characters or fewer that contains a control
 							// character is taken as binary noise rather than a string.
 							if (text.Length <= 4 /*控制符了*/ && ContainsControl(text))
@@ -342,8 +342,8 @@ namespace PETranslator
 						if (percent != this.percent)
 						{
 							this.percent = percent;
-							if (asncOP != null)
-								asncOP.Post(ReportPercentage, null);
+							if (asyncOperation != null)
+								asyncOperation.Post(ReportPercentage, null);
 							else
 								ReportPercentage(null);
 						}
@@ -352,27 +352,27 @@ namespace PETranslator
 					// enumerating it would invalidate the enumerator.
 					foreach (Entry rem in removed)
 						entries.Remove(rem);
-					if (asncOP != null)
+					if (asyncOperation != null)
 					{
 						// Close must run on the UI thread, because the form belongs to that
 						// thread.
-						asncOP.Post(delegate { pf.Close(); GC.Collect(); }, null);
+						asyncOperation.Post(delegate { pf.Close(); GC.Collect(); }, null);
 					}
 					else
 					{
 						pf.Close();
 					}
 				};
-				asncOP = AsyncOperationManager.CreateOperation(null);
-				asncAnl.BeginInvoke(null, null, null);
+				asyncOperation = AsyncOperationManager.CreateOperation(null);
+				autoRemoveWorker.BeginInvoke(null, null, null);
 				// ShowDialog blocks here until the worker closes the form. That keeps the using
 				// block, and the form, alive for the whole run.
 				pf.ShowDialog(this);
 				// OperationCompleted ends the async operation. The fields are then cleared so
 				// later progress reports do not use a finished operation.
-				asncOP.OperationCompleted();
-				asncOP = null;
-				asncAnl = null;
+				asyncOperation.OperationCompleted();
+				asyncOperation = null;
+				autoRemoveWorker = null;
 			}
 			// The list is bound again, and binding resumed, whether or not the run was cancelled.
 			// Entries already processed keep their new offsets.
@@ -383,12 +383,12 @@ namespace PETranslator
 
 		private void ReportPercentage(object o)
 		{
-			pgUI.SetPercentage(percent);
+			progressForm.SetPercentage(percent);
 		}
 
-		private WaitCallback asncAnl = null;
-		private ProgressForm pgUI = null;
-		private AsyncOperation asncOP = null;
+		private WaitCallback autoRemoveWorker = null;
+		private ProgressForm progressForm = null;
+		private AsyncOperation asyncOperation = null;
 		private int percent = 0;
 
 		private bool TryUnicode(Entry ent)
@@ -529,43 +529,42 @@ namespace PETranslator
 			// handler fills in ea.Entry, or leaves it null to cancel.
 			if (cur != null) ea.Offset = cur.Offset;
 			OnAddEntry(ea);
-			Entry last = ea.Entry;
-			if (last != null)
+			Entry added = ea.Entry;
+			if (added != null)
 			{
 				int count = DataSource.Count;
-				int rmInsertIdx = count;
+				int insertIndex = count;
 				// The list is kept sorted by offset. Insertion goes before the first entry whose
 				// offset is at or after the new one, or at the end when there is none.
 				for (int i = 0; i < count; i++)
 				{
-					Entry entInsertIdx = DataSource[i];
-					if (entInsertIdx.Offset >= last.Offset)
+					if (DataSource[i].Offset >= added.Offset)
 					{
-						rmInsertIdx = i;
+						insertIndex = i;
 						break;
 					}
 				}
 				// Overlap is checked against each neighbour that exists. Example: the previous
 				// entry at 0x100 with size 0x10 ends at 0x110, so a new entry at 0x108 is rejected.
-				if (rmInsertIdx < count)
+				if (insertIndex < count)
 				{
-					Entry tmpEnt = DataSource[rmInsertIdx];
-					if (tmpEnt.Offset < last.Offset + last.Size)
+					Entry next = DataSource[insertIndex];
+					if (next.Offset < added.Offset + added.Size)
 					{
 						MessageBox.Show(this, "添加失败，添加的项目与后一项数据存在重叠。", "错误", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 						return;
 					}
 				}
-				if (rmInsertIdx > 0)
+				if (insertIndex > 0)
 				{
-					Entry tmpEnt = DataSource[rmInsertIdx - 1];
-					if (tmpEnt.Offset + tmpEnt.Size > last.Offset)
+					Entry previous = DataSource[insertIndex - 1];
+					if (previous.Offset + previous.Size > added.Offset)
 					{
 						MessageBox.Show(this, "添加失败，添加的项目与前一项数据存在重叠。", "错误", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 						return;
 					}
 				}
-				DataSource.Insert(rmInsertIdx, last);
+				DataSource.Insert(insertIndex, added);
 				entryBindingSource.ResetBindings(false);
 				OnDirtyStateChanged(EventArgs.Empty);
 			}
@@ -598,7 +597,7 @@ namespace PETranslator
 			}
 		}
 
-		private void EntryMenuOpening2(object sender, CancelEventArgs e)
+		private void ShiftMenuOpening(object sender, CancelEventArgs e)
 		{
 			if (!(dataGridView1.CurrentRow == null || !(dataGridView1.CurrentRow.DataBoundItem is Entry)))
 			{
@@ -1056,11 +1055,11 @@ namespace PETranslator
 			{
 				if (mouseHitColumn < 2)
 				{
-					foreach (DataGridViewCell entry in dataGridView1.SelectedCells)
+					foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
 					{
-						if (entry.ColumnIndex < 2)	//修改了代码页
+						if (cell.ColumnIndex < 2)	//修改了代码页
 						{
-							entry.Value = codePage;
+							cell.Value = codePage;
 							changed = true;
 						}
 					}
@@ -1081,11 +1080,11 @@ namespace PETranslator
 			{
 				if (mouseHitColumn < 2)
 				{
-					foreach (DataGridViewCell entry in dataGridView1.SelectedCells)
+					foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
 					{
-						if (entry.ColumnIndex < 2)	//修改了代码页
+						if (cell.ColumnIndex < 2)	//修改了代码页
 						{
-							entry.Value = codePage;
+							cell.Value = codePage;
 							changed = true;
 						}
 					}
@@ -1251,15 +1250,15 @@ namespace PETranslator
 			if (dataGridView1.SelectedCells.Count > 0)
 			{
 				Entry ent;
-				foreach (DataGridViewCell entry in dataGridView1.SelectedCells)
+				foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
 				{
 					// Only cells in the Ignore column (7) are changed, so a mixed selection does
 					// not include or exclude other rows by accident.
-					if (entry.ColumnIndex == 7)
+					if (cell.ColumnIndex == 7)
 					{
-						ent = (Entry)(entry.OwningRow.DataBoundItem);
+						ent = (Entry)cell.OwningRow.DataBoundItem;
 						ent.Ignore = false;
-						dataGridView1.InvalidateRow(entry.RowIndex);
+						dataGridView1.InvalidateRow(cell.RowIndex);
 						changed = true;
 					}
 				}
@@ -1277,13 +1276,13 @@ namespace PETranslator
 			if (dataGridView1.SelectedCells.Count > 0)
 			{
 				Entry ent;
-				foreach (DataGridViewCell entry in dataGridView1.SelectedCells)
+				foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
 				{
-					if (entry.ColumnIndex == 7)
+					if (cell.ColumnIndex == 7)
 					{
-						ent = (Entry)(entry.OwningRow.DataBoundItem);
+						ent = (Entry)cell.OwningRow.DataBoundItem;
 						ent.Ignore = true;
-						dataGridView1.InvalidateRow(entry.RowIndex);
+						dataGridView1.InvalidateRow(cell.RowIndex);
 						changed = true;
 					}
 				}
@@ -1659,7 +1658,7 @@ namespace PETranslator
 			Entry ent;
 			foreach (DataGridViewRow row in dataGridView1.SelectedRows)
 			{
-				ent = (Entry)((row).DataBoundItem);
+				ent = (Entry)row.DataBoundItem;
 				try
 				{
 					// Pads the target with spaces to match the source's encoded byte count.
@@ -1684,11 +1683,11 @@ namespace PETranslator
 		private void toolCFillBlank_Click(object sender, EventArgs e)
 		{
 			Entry ent;
-			foreach (DataGridViewCell entry in dataGridView1.SelectedCells)
+			foreach (DataGridViewCell cell in dataGridView1.SelectedCells)
 			{
-				if (entry.ColumnIndex == 6)
+				if (cell.ColumnIndex == 6)
 				{
-					ent = (Entry)(entry.OwningRow.DataBoundItem);
+					ent = (Entry)cell.OwningRow.DataBoundItem;
 					try
 					{
 						int srcCnt = Encoding.GetEncoding(ent.SourceCodePage).GetByteCount(ent.SourceText);
@@ -1698,7 +1697,7 @@ namespace PETranslator
 						if (fillCount > 0)
 						{
 							ent.TargetText += new string(' ', fillCount);
-							dataGridView1.InvalidateRow(entry.RowIndex);
+							dataGridView1.InvalidateRow(cell.RowIndex);
 							OnDirtyStateChanged(e);
 						}
 					}

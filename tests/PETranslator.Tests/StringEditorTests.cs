@@ -77,7 +77,7 @@ namespace PETranslator.Tests
                     dlg.Controls.OfType<Button>().Single(b => b.Text == "翻译(&T)").PerformClick();
                     dlg.DialogResult = DialogResult.OK;
                 });
-                ((ToolStripItem)typeof(EditorPan).GetField("toolGooleTrans", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor)).PerformClick();
+                ((ToolStripItem)typeof(EditorPan).GetField("toolTranslate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor)).PerformClick();
                 Properties.Settings.Default["TranslatorAddress"] = address;
                 stub.Close();
                 Assert.Equal("[zh-CHS] Goodbye and thanks", editor.DataSource[other].TargetText);
