@@ -79,15 +79,15 @@ namespace PETranslator.ResWrapper
                 {
                     throw new ArgumentNullException("value");
                 }
-                string data = value;
+                string text = value;
                 // 目前的做法是认为最后一个字节是结尾<NUL>，在用户不输入NUL的情况下自动追加'\0'
                 // 如果用户输入的就是 'a', '\0', 'b', 那么最后的<NUL>就被算成两个了。
 
-                if (data.Length == 0 || data[data.Length - 1] != '\0')
+                if (text.Length == 0 || text[text.Length - 1] != '\0')
                 {
-                    data = data + '\0';
+                    text = text + '\0';
                 }
-                newData = enc.GetBytes(data);
+                newData = enc.GetBytes(text);
                 // The text is decoded again on the next read, without its final NUL.
                 strDisplay = null;
             }

@@ -153,13 +153,13 @@ namespace PETranslator.ResWrapper
             newWidth = cx = br.ReadInt16();
             newHeight = cy = br.ReadInt16();
 
-            UInt16 menuStart = br.ReadUInt16();
+            UInt16 marker = br.ReadUInt16();
 
             // A first word of 0 means no menu. 0xFFFF means an ordinal id follows. Any other value
             // is the first character of a name string.
-            if (menuStart == 0)
+            if (marker == 0)
                 menu = null;
-            else if (menuStart == 0xFFFF)
+            else if (marker == 0xFFFF)
             {
                 ushort ordinalId = br.ReadUInt16();
                 menu = new DialogMenu(ordinalId);
@@ -174,11 +174,11 @@ namespace PETranslator.ResWrapper
             }
 
             // The window class field uses the same three-way encoding as the menu field.
-            menuStart = br.ReadUInt16();
+            marker = br.ReadUInt16();
 
-            if (menuStart == 0)
+            if (marker == 0)
                 winClass = null;
-            else if (menuStart == 0xFFFF)
+            else if (marker == 0xFFFF)
             {
                 ushort classId = br.ReadUInt16();
                 winClass = new WindowClass((PredefinedWindowClassType)classId);
@@ -235,67 +235,67 @@ namespace PETranslator.ResWrapper
             using (MemoryStream stm = new MemoryStream())
             {
 
-                BinaryWriter br = new BinaryWriter(stm);
+                BinaryWriter bw = new BinaryWriter(stm);
 
                 // The header must match the order the constructor reads. Only the coordinates,
                 // title and font are written from the replacement fields. The style, help id, menu
                 // and class are written from the originals.
-                br.Write((ushort)1);
-                br.Write((ushort)0xFFFF);
-                br.Write(helpID);
-                br.Write(exStyle);
-                br.Write((uint)style);
+                bw.Write((ushort)1);
+                bw.Write((ushort)0xFFFF);
+                bw.Write(helpID);
+                bw.Write(exStyle);
+                bw.Write((uint)style);
 
                 // The count is written as a ushort, so a list longer than 65535 items would be
                 // written with a wrong count.
-                br.Write((ushort)items.Count);
+                bw.Write((ushort)items.Count);
 
                 // The NewX, NewWidth and NewHeight getters and the newY field all return the
                 // replacement values.
-                br.Write(NewX);
-                br.Write(newY);
-                br.Write(NewWidth);
-                br.Write(NewHeight);
+                bw.Write(NewX);
+                bw.Write(newY);
+                bw.Write(NewWidth);
+                bw.Write(NewHeight);
 
                 if (menu == null)
                 {
-                    br.Write((ushort)0);
+                    bw.Write((ushort)0);
                 }
                 else if (!menu.IsOrdinalId)
                 {
-                    Common.WriteUnicodeString(menu.MenuName, br);
+                    Common.WriteUnicodeString(menu.MenuName, bw);
                 }
                 else
                 {
-                    br.Write((ushort)0xFFFF);
-                    br.Write(menu.OrdinalId);
+                    bw.Write((ushort)0xFFFF);
+                    bw.Write(menu.OrdinalId);
                 }
 
                 if (winClass == null)
                 {
-                    br.Write((ushort)0);
+                    bw.Write((ushort)0);
                 }
                 else if (winClass.IsPredefined)
                 {
-                    br.Write((ushort)0xFFFF);
-                    br.Write((ushort)winClass.WinClassId);
+                    bw.Write((ushort)0xFFFF);
+                    bw.Write((ushort)winClass.WinClassId);
                 }
                 else
                 {
-                    Common.WriteUnicodeString(winClass.ClassName, br);
+                    Common.WriteUnicodeString(winClass.ClassName, bw);
                 }
 
-                Common.WriteUnicodeString(newTitle, br);
+                Common.WriteUnicodeString(newTitle, bw);
 
                 if ((style & DialogStyle.DS_SETFONT) != 0 || (style & DialogStyle.DS_SHELLFONT) != 0)
                 {
                     if (newFont != null)
                     {
-                        br.Write(newFont.Pointsize);
-                        br.Write((ushort)newFont.Weight);
-                        br.Write(newFont.Italic);
-                        br.Write((byte)newFont.Charset);
-                        Common.WriteUnicodeString(newFont.Typeface, br);
+                        bw.Write(newFont.Pointsize);
+                        bw.Write((ushort)newFont.Weight);
+                        bw.Write(newFont.Italic);
+                        bw.Write((byte)newFont.Charset);
+                        Common.WriteUnicodeString(newFont.Typeface, bw);
                     }
                     else
                         throw new PEFormatException("对话框 " + title + " 使用了用户字体，但是未提供字体信息。");
@@ -303,7 +303,7 @@ namespace PETranslator.ResWrapper
 
                 for (ushort i = 0; i < items.Count; i++)
                 {
-                    items[i].SaveUpdate(br);
+                    items[i].SaveUpdate(bw);
                 }
 
                 return stm.ToArray();

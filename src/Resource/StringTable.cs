@@ -27,15 +27,15 @@ namespace PETranslator.Resource
             items.Clear();
             while(leftBytes > 0)
             {
-                long block;
+                long blockEnd;
                 ushort blockSize;
                 ushort valueSize;
                 ushort valueType;
-                block = br.BaseStream.Position;
+                blockEnd = br.BaseStream.Position;
                 blockSize = br.ReadUInt16();
                 if (blockSize < 6)
                     throw new InvalidDataException("版本信息条目的长度无效。");
-                block += blockSize;
+                blockEnd += blockSize;
                 valueSize = br.ReadUInt16();
                 valueType = br.ReadUInt16();
                 StringItem item = new StringItem();
@@ -46,9 +46,9 @@ namespace PETranslator.Resource
                 items.Add(item);
                 // The stream jumps to the declared block end, so a value that reads short or long
                 // does not shift the blocks after it.
-                if (br.BaseStream.Position != block)
+                if (br.BaseStream.Position != blockEnd)
                 {
-                    br.BaseStream.Position = block;
+                    br.BaseStream.Position = blockEnd;
                 }
                 // leftBytes is reduced by the block size plus any padding.
                 leftBytes -= Common.AlignToDword(br.BaseStream);
