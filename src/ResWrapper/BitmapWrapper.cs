@@ -21,7 +21,7 @@ namespace PETranslator.ResWrapper
 
         private const ushort bmSign = 19778;
 
-        private const int bmOffBits = 14;
+        private const int fileHeaderSize = 14;
 
         private bool isCopy;
 
@@ -53,7 +53,7 @@ namespace PETranslator.ResWrapper
         public static unsafe Bitmap LoadBitmap(byte[] data)
         {
             int length = data.Length;
-            uint dataOffset = 14u;
+            uint dataOffset = fileHeaderSize;
             uint headerSize = 28u;
             int colorCount = 0;
             // Smaller buffers keep the default offset of 14 and are not inspected.
@@ -66,7 +66,7 @@ namespace PETranslator.ResWrapper
                     {
                         // For a 40-byte BITMAPINFOHEADER, the bit count is at offset 14 and the
                         // colors-used field is at offset 32 of the resource data.
-                        ushort bitCount = *(ushort*)(pData + bmOffBits);
+                        ushort bitCount = *(ushort*)(pData + 14);
                         ushort colorsUsed = *(ushort*)(pData + 32);
                         if (bitCount <= 8)
                         {
@@ -85,14 +85,14 @@ namespace PETranslator.ResWrapper
             }
             // The file header occupies bytes 0..13 and the resource data is copied after it. The
             // writes below fill only those first 14 bytes.
-            byte[] array = new byte[bmOffBits + length];
-            Buffer.BlockCopy(data, 0, array, bmOffBits, length);
+            byte[] array = new byte[fileHeaderSize + length];
+            Buffer.BlockCopy(data, 0, array, fileHeaderSize, length);
             MemoryStream memoryStream = new MemoryStream(array);
             BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
             // Writes the "BM" signature, then the total file size, a zero reserved dword and the
             // pixel-data offset.
             binaryWriter.Write(bmSign);
-            binaryWriter.Write((uint)(length + bmOffBits));
+            binaryWriter.Write((uint)(length + fileHeaderSize));
             binaryWriter.Write(0);
             binaryWriter.Write(dataOffset);
             memoryStream.Seek(0L, SeekOrigin.Begin);
@@ -243,7 +243,7 @@ namespace PETranslator.ResWrapper
             newBitmap.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Bmp);
             memoryStream.Seek(0L, SeekOrigin.Begin);
             BinaryReader binaryReader = new BinaryReader(memoryStream);
-            if (binaryReader.ReadUInt16() != 19778)
+            if (binaryReader.ReadUInt16() != bmSign)
             {
                 throw new FormatException("查找位图签名时发生错误");
             }
