@@ -77,7 +77,6 @@ namespace PETranslator
 			hWndChild = Win32.CreateDialogIndirectParam(hInstance, pTemplate, this.Handle, null, IntPtr.Zero);
 			if (hWndChild == IntPtr.Zero)
 			{
-				int errorCode = Marshal.GetLastWin32Error();
 				throw new System.ComponentModel.Win32Exception();
 			}
 			// The template's cx and cy (at 14 in DLGTEMPLATE, at 22 in DLGTEMPLATEEX, whose

@@ -210,7 +210,7 @@ namespace PETranslator
                         this.sourceText = this.prj.GetText(this.offset, this.size, this.sourceCodePage);
                         break;
                     case EntrySpecification.ByteSizePrefix:
-                        length = (int)this.prj.GetByte(this.offset);
+                        length = this.prj.GetByte(this.offset);
                         // The prefix length is capped at size-1 so the decode stays inside the
                         // entry. Example: a prefix of 10 with size 6 decodes 5 bytes from
                         // offset+1.
@@ -218,7 +218,7 @@ namespace PETranslator
                         this.sourceText = this.prj.GetText(this.offset + 1L, length, this.sourceCodePage);
                         break;
                     case EntrySpecification.WordSizePrefix:
-                        length = (int)this.prj.GetShort(this.offset);
+                        length = this.prj.GetShort(this.offset);
                         // The word prefix takes 2 bytes, so the cap is size-2.
                         length = ((length < this.size - 1) ? length : (this.size - 2));
                         this.sourceText = this.prj.GetText(this.offset + 2L, length, this.sourceCodePage);
@@ -245,7 +245,7 @@ namespace PETranslator
 
         public void GetBytes(byte[] buf, int offset, int start, int length)
         {
-            this.prj.GetBytes(buf, (long)offset, start, length);
+            this.prj.GetBytes(buf, offset, start, length);
         }
 
         /// <summary>
@@ -330,7 +330,7 @@ namespace PETranslator
             }
             if (reader.MoveToAttribute("offset"))
             {
-                this.offset = (long)reader.ReadContentAsInt();
+                this.offset = reader.ReadContentAsInt();
             }
             if (reader.MoveToAttribute("size"))
             {
@@ -431,11 +431,11 @@ namespace PETranslator
                             break;
                         case EntrySpecification.ByteSizePrefix:
                             realOffset += 1;
-                            len = (int)entry.prj.GetByte(entry.offset);
+                            len = entry.prj.GetByte(entry.offset);
                             break;
                         case EntrySpecification.WordSizePrefix:
                             realOffset += 2;
-                            len = (int)entry.prj.GetShort(entry.offset);
+                            len = entry.prj.GetShort(entry.offset);
                             break;
                         case EntrySpecification.WordZeroFinal:
                             len = entry.prj.GetUnicodeStringLength(entry.offset);

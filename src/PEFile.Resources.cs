@@ -127,7 +127,7 @@ namespace PETranslator
             {
                 dd[i] = new DataDirectory(br);
             }
-            sections = new ImageSectionHeader[(int)numberOfSections];
+            sections = new ImageSectionHeader[numberOfSections];
             for (int i = 0; i < numberOfSections; i++)
             {
                 sections[i] = new ImageSectionHeader(br);

@@ -49,7 +49,7 @@ namespace PETranslator
             writer.WriteStartElement("resource");
             PEProject.WriteResourceKey(writer, l1, l2);
             writer.WriteStartAttribute("lang");
-            writer.WriteValue((long)sourceLang);
+            writer.WriteValue(sourceLang);
             writer.WriteEndElement();
         }
 

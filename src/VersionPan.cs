@@ -58,9 +58,8 @@ namespace PETranslator
                         + '.' + VsFixedFileInfo.GetVersionString(pFileInfo.ProductVersionLS);
                     AddItem("PRODUCTVERSION", str, grpFixed);
 
-                    uint dwValue = pFileInfo.FileFlagMask;
                     // Uppercase hex with no prefix or padding, so 0x3F shows as "3F".
-                    str = dwValue.ToString("X");
+                    str = pFileInfo.FileFlagMask.ToString("X");
                     AddItem("FILEFLAGMASK", str, grpFixed);
 
                     str = pFileInfo.FileFlags.ToString("X");
@@ -90,7 +89,6 @@ namespace PETranslator
                         // The header comes from the first four characters of the table key,
                         // starting at offset 0.
                         grp.Header = Common.GetLangName(Common.GetUIntFromUnicode(block.szKey, 0, 4));
-                        grp.Name = grp.Name;
                         listView1.Groups.Add(grp);
                         foreach (StringItem item in block.Items)
                         {

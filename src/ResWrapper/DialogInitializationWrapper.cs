@@ -127,10 +127,10 @@ namespace PETranslator.ResWrapper
             {
                 writer.WriteStartElement("entry");
                 writer.WriteStartAttribute("ctrl");
-                writer.WriteValue((long)entry.ControlId);
+                writer.WriteValue(entry.ControlId);
                 writer.WriteEndAttribute();
                 writer.WriteStartAttribute("msg");
-                writer.WriteValue((long)entry.Message);
+                writer.WriteValue(entry.Message);
                 writer.WriteEndAttribute();
                 writer.WriteStartAttribute("codePage");
                 writer.WriteValue(entry.CodePage);

@@ -58,8 +58,8 @@ namespace PETranslator.ResWrapper
             this.extraCount = br.ReadUInt16();
             if (this.extraCount > 0)
             {
-                this.extData = new byte[(int)this.extraCount];
-                br.Read(this.extData, 0, (int)this.extraCount);
+                this.extData = new byte[this.extraCount];
+                br.Read(this.extData, 0, this.extraCount);
             }
             Common.AlignToDword(br.BaseStream);
         }
@@ -88,7 +88,7 @@ namespace PETranslator.ResWrapper
             marker = br.ReadUInt16();
             // The title is either 0xFFFF plus a resource ordinal, a zero word meaning no title, or
             // a terminated string. Only a string title seeds NewTitle.
-            if ((int)marker == 65535)
+            if (marker == 65535)
             {
                 marker = br.ReadUInt16();
                 title = new WindowCaption(marker);

@@ -440,13 +440,13 @@ namespace PETranslator.ResWrapper
             writer.WriteValue(this.NewTitle);
             writer.WriteStartElement("rectangle", Common.DialogSchemaNamespace);
             writer.WriteStartAttribute("x");
-            writer.WriteValue((int)newX);
+            writer.WriteValue(newX);
             writer.WriteStartAttribute("y");
-            writer.WriteValue((int)newY);
+            writer.WriteValue(newY);
             writer.WriteStartAttribute("cx");
-            writer.WriteValue((int)this.newWidth);
+            writer.WriteValue(this.newWidth);
             writer.WriteStartAttribute("cy");
-            writer.WriteValue((int)this.newHeight);
+            writer.WriteValue(this.newHeight);
             writer.WriteEndElement();
             if (this.newFont != null)
             {
@@ -454,11 +454,11 @@ namespace PETranslator.ResWrapper
                 writer.WriteStartAttribute("typeface");
                 writer.WriteValue(this.newFont.Typeface);
                 writer.WriteStartAttribute("size");
-                writer.WriteValue((int)this.newFont.Pointsize);
+                writer.WriteValue(this.newFont.Pointsize);
                 writer.WriteStartAttribute("charset");
-                writer.WriteValue((int)(byte)this.newFont.Charset);
+                writer.WriteValue((byte)this.newFont.Charset);
                 writer.WriteStartAttribute("weight");
-                writer.WriteValue((int)(ushort)this.newFont.Weight);
+                writer.WriteValue((ushort)this.newFont.Weight);
                 writer.WriteStartAttribute("italic");
                 writer.WriteValue(this.newFont.Italic);
                 writer.WriteEndElement();
@@ -468,7 +468,7 @@ namespace PETranslator.ResWrapper
             {
                 writer.WriteStartElement("item", Common.DialogSchemaNamespace);
                 writer.WriteStartAttribute("id");
-                writer.WriteValue((long)item.Id);
+                writer.WriteValue(item.Id);
                 // The item title attribute is optional: an empty or null NewTitle is left out, and
                 // on load the item keeps its current value.
                 if (!string.IsNullOrEmpty(item.NewTitle))
@@ -478,13 +478,13 @@ namespace PETranslator.ResWrapper
                 }
                 writer.WriteStartElement("rectangle", Common.DialogSchemaNamespace);
                 writer.WriteStartAttribute("x");
-                writer.WriteValue((int)item.NewX);
+                writer.WriteValue(item.NewX);
                 writer.WriteStartAttribute("y");
-                writer.WriteValue((int)item.NewY);
+                writer.WriteValue(item.NewY);
                 writer.WriteStartAttribute("cx");
-                writer.WriteValue((int)item.NewWidth);
+                writer.WriteValue(item.NewWidth);
                 writer.WriteStartAttribute("cy");
-                writer.WriteValue((int)item.NewHeight);
+                writer.WriteValue(item.NewHeight);
                 writer.WriteEndElement();
                 writer.WriteEndElement();
             }

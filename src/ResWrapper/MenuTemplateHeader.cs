@@ -277,7 +277,7 @@ namespace PETranslator.ResWrapper
                 if (menu.HasId)
                 {
                     writer.WriteStartAttribute("id");
-                    writer.WriteValue((int)menu.Id);
+                    writer.WriteValue(menu.Id);
                 }
 
                 //写newText;
