@@ -752,14 +752,14 @@ namespace PETranslator
                     padding = (4 - (int)(temp.Position % 4L)) % 4;
                     for (int k = 0; k < padding; k++)
                     {
-                        temp.WriteByte(paddingxxpadding[k]);
+                        temp.WriteByte(paddingBytes[k]);
                     }
                 }
                 uint virtualSize = (uint)temp.Position;
                 int tail = (int)((fileAlignment - (uint)temp.Position % fileAlignment) % fileAlignment);
                 for (int k = 0; k < tail; k++)
                 {
-                    temp.WriteByte(paddingxxpadding[k % paddingxxpadding.Length]);
+                    temp.WriteByte(paddingBytes[k % paddingBytes.Length]);
                 }
                 uint rawSize = (uint)temp.Position;
 

@@ -86,7 +86,7 @@ namespace PETranslator
             }
         }
 
-        static byte[] paddingxxpadding = new byte[] { (byte)'P', (byte)'A', (byte)'D', (byte)'D', (byte)'I', (byte)'N', (byte)'G', (byte)'X', (byte)'X',
+        static byte[] paddingBytes = new byte[] { (byte)'P', (byte)'A', (byte)'D', (byte)'D', (byte)'I', (byte)'N', (byte)'G', (byte)'X', (byte)'X',
             (byte)'P', (byte)'A', (byte)'D', (byte)'D', (byte)'I', (byte)'N', (byte)'G' };
 
         public class ImageSectionCollection : IEnumerable<ImageSectionHeader>
