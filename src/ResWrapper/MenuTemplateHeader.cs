@@ -328,7 +328,7 @@ namespace PETranslator.ResWrapper
                     throw new InvalidDataException("未找到newText属性");
                 }
                 // An empty or missing value leaves NewText as it is instead of clearing it.
-                if (!string.IsNullOrEmpty(reader.Value))//修改1021:允许文本为空
+                if (!string.IsNullOrEmpty(reader.Value))//允许文本为空
                 {
                      menu.NewText = reader.Value;
                 }
