@@ -488,7 +488,7 @@ namespace PETranslator
             {
                 // A single 1024-byte buffer is reused for every entry. Source data of 1024 bytes
                 // or more is rejected.
-                byte[] array = new byte[length];
+                byte[] sourceBin = new byte[length];
 
                 if (!xmlReader.MoveToAttribute("sourceCP"))
                     throw new FormatException("缺乏必需的属性sourceCP");
@@ -499,11 +499,11 @@ namespace PETranslator
                 if (!xmlReader.ReadToDescendant("sourceBin", Common.DictionaryNamespace))
                     throw new FormatException("缺乏必需的元素sourceBin");
 
-                int len = xmlReader.ReadElementContentAsBinHex(array, 0, length);
+                int len = xmlReader.ReadElementContentAsBinHex(sourceBin, 0, length);
                 if (len >= length)
                     throw new OutOfMemoryException("读取的二进制内容超出了缓冲区长度");
 
-                string orgText = Common.GetEncodingInfo(sourceCodePage).GetEncoding().GetString(array, 0, len);
+                string orgText = Common.GetEncodingInfo(sourceCodePage).GetEncoding().GetString(sourceBin, 0, len);
                 string text;
                 // The read order must match SaveDictionary's write order: sourceBin, then
                 // targetText, then the end of dic.
@@ -529,10 +529,10 @@ namespace PETranslator
                     if (!xmlReader.ReadToDescendant("sourceBin", Common.DictionaryNamespace))
                         throw new FormatException("缺乏必需的元素sourceBin");
 
-                    len = xmlReader.ReadElementContentAsBinHex(array, 0, length);
+                    len = xmlReader.ReadElementContentAsBinHex(sourceBin, 0, length);
                     if (len >= length)
                         throw new OutOfMemoryException("读取的二进制内容超出了缓冲区长度");
-                    orgText = Common.GetEncodingInfo(sourceCodePage).GetEncoding().GetString(array, 0, len);
+                    orgText = Common.GetEncodingInfo(sourceCodePage).GetEncoding().GetString(sourceBin, 0, len);
                     xmlReader.ReadEndElement();
                     xmlReader.ReadStartElement("targetText", Common.DictionaryNamespace);
                     text = xmlReader.ReadContentAsString().Replace("\n", LineBreak);

@@ -85,9 +85,9 @@ namespace PETranslator.ResWrapper
             }
             // The file header occupies bytes 0..13 and the resource data is copied after it. The
             // writes below fill only those first 14 bytes.
-            byte[] array = new byte[fileHeaderSize + length];
-            Buffer.BlockCopy(data, 0, array, fileHeaderSize, length);
-            MemoryStream memoryStream = new MemoryStream(array);
+            byte[] file = new byte[fileHeaderSize + length];
+            Buffer.BlockCopy(data, 0, file, fileHeaderSize, length);
+            MemoryStream memoryStream = new MemoryStream(file);
             BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
             // Writes the "BM" signature, then the total file size, a zero reserved dword and the
             // pixel-data offset.
@@ -159,16 +159,16 @@ namespace PETranslator.ResWrapper
                 throw new InvalidDataException("长度不正确");
             }
             reader.MoveToAttribute("data");
-            byte[] array = new byte[length];
-            if (reader.ReadContentAsBase64(array, 0, length) != length)
+            byte[] loaded = new byte[length];
+            if (reader.ReadContentAsBase64(loaded, 0, length) != length)
             {
                 throw new InvalidDataException("读取的长度和预期的长度不一致。");
             }
             // The replacement is assigned only after decoding succeeds. A malformed entry
             // therefore leaves the current state unchanged.
             reader.Skip();
-            Bitmap bitmap = BitmapWrapper.LoadBitmap(array);
-            this.newData = array;
+            Bitmap bitmap = BitmapWrapper.LoadBitmap(loaded);
+            this.newData = loaded;
             this.newBitmap = bitmap;
         }
 
@@ -253,9 +253,9 @@ namespace PETranslator.ResWrapper
                 throw new FormatException("读取位图格式时发现意外的数据");
             }
             binaryReader.ReadUInt32();
-            byte[] array = new byte[memoryStream.Length - memoryStream.Position];
-            memoryStream.Read(array, 0, array.Length);
-            return array;
+            byte[] resourceBytes = new byte[memoryStream.Length - memoryStream.Position];
+            memoryStream.Read(resourceBytes, 0, resourceBytes.Length);
+            return resourceBytes;
         }
 
         public void Reset()

@@ -197,12 +197,12 @@ namespace PETranslator.ResWrapper
         /// </summary>
         public uint[] GetGroupEntries()
         {
-            uint[] array = new uint[this.List.Count];
+            uint[] ids = new uint[this.List.Count];
             for (int i = 0; i < List.Count; i++)
             {
-                array[i] = (uint)List[i].dwImageOffset;
+                ids[i] = (uint)List[i].dwImageOffset;
             }
-            return array;
+            return ids;
         }
 
         

@@ -392,16 +392,16 @@ namespace PETranslator.ResWrapper
         /// </summary>
         public IDialogItemTemplate Clone()
         {
-            IDialogItemTemplate dialogItemTemplate = (IDialogItemTemplate)base.MemberwiseClone();
+            IDialogItemTemplate clone = (IDialogItemTemplate)base.MemberwiseClone();
             if (this.WindowClass != null)
             {
-                dialogItemTemplate.WindowClass = (this.WindowClass.IsPredefined ? new WindowClass(this.WindowClass.WinClassId) : new WindowClass(this.WindowClass.ClassName));
+                clone.WindowClass = (this.WindowClass.IsPredefined ? new WindowClass(this.WindowClass.WinClassId) : new WindowClass(this.WindowClass.ClassName));
             }
             if (this.WindowCaption != null)
             {
-                dialogItemTemplate.WindowCaption = (this.WindowCaption.IsOrdinalId ? new WindowCaption(this.WindowCaption.Id) : new WindowCaption(this.WindowCaption.Text));
+                clone.WindowCaption = (this.WindowCaption.IsOrdinalId ? new WindowCaption(this.WindowCaption.Id) : new WindowCaption(this.WindowCaption.Text));
             }
-            return dialogItemTemplate;
+            return clone;
         }
     }
 }
